@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.U2D;
+
+public class CopyRotation : MonoBehaviour {
+	public Transform referenceObject;
+	
+	// Update is called once per frame
+	void Update () {
+		// It copies local rotation, so the parents' rotations still apply on top.
+		transform.localRotation = referenceObject.localRotation;
+	}
+}

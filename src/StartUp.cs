@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StartUp : MonoBehaviour
+{
+	public void GoToTitle()
+	{
+		// Music fades by default.
+		SceneLoader.LoadScene("menu");
+	}
+}
