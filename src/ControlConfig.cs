@@ -1,6 +1,5 @@
 using InControl;
 using UnityEngine;
-using InControl.UnityDeviceProfiles;
 
 /// <summary>
 /// Builds the rebinding menu: one item per action, then restore defaults, cancel and save.

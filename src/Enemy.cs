@@ -117,7 +117,7 @@ public class Enemy : MonoBehaviour {
 		/// the flag waits.
 		/// </summary>
 		void Update () {
-			if ( hitByBullet && Player.instance.state == PlayerState.Normal ) {
+			if ( hitByBullet && Player.instance.state == Player.State.Normal ) {
 				StartCoroutine(FlickerSprite());
 				GeneralAudio.Play(hitSound);
 				

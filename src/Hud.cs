@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class Hud : MonoBehaviour {
 	public static Camera hudCamera;

@@ -9,7 +9,7 @@ public class Ship : MonoBehaviour {
 	
 	void Update() {
 		//Player jumps out away from ship
-		if (!jumpedOut && Player.instance.state == Player.PlayerState.Idle && Player.instance.transform.position.y >= transform.position.y + 1.5f) {
+		if (!jumpedOut && Player.instance.state == Player.State.Normal && Player.instance.transform.position.y >= transform.position.y + 1.5f) {
 			shipFront.sortingOrder = 24;
 			jumpedOut = true;
 		}
