@@ -12,7 +12,8 @@ public static class Program
 	public static void Main()
 	{
 		Scenes.Boot();
-		Engine.StepUntil(() => !SceneLoader.changingScene);
+		Engine.StepUntil(Scenes.Settled);
+		Engine.Step(2);
 		string line;
 		while (!Application.isQuitting && (line = Console.ReadLine()) != null) {
 			string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -45,11 +46,17 @@ public static class Program
 		string shown = "=== Screen: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " ===";
 		foreach (TextBlitter text in UnityEngine.Object.FindObjectsOfType<TextBlitter>())
 			if (text.shownText.Trim() != "")
-				shown += "\n" + text.name + ": " + text.shownText.Replace("\n", " / ");
+				shown += "\n" + (Selected(text) ? "> " : "  ") + text.name + ": " + text.shownText.Replace("\n", " / ");
 		if (Player.instance != null)
 			shown += "\nPlayer: " + Player.instance.state + " at " + Player.instance.transform.position
 				+ (UIBar.health != null ? ", health " + UIBar.health.CurrentValue : "")
 				+ ", timer " + Timer.timer.ToString("0.00");
 		return shown;
+	}
+
+	static bool Selected(TextBlitter text)
+	{
+		TextMenu menu = text.transform.parent == null ? null : text.transform.parent.GetComponent<TextMenu>();
+		return menu != null && menu.items[menu.currentSelection].transform == text.transform;
 	}
 }

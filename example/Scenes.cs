@@ -16,6 +16,10 @@ public static partial class Scenes
 		SceneManager.AddScene("controls", Controls);
 		SceneManager.AddScene("mode select", ModeSelectScene);
 		SceneManager.AddScene("stage select", StageSelectScene);
+		SceneManager.AddScene("shigg intro", ShiggIntro);
+		SceneManager.AddScene("stage", Stage);
+		SceneManager.AddScene("ending", Ending);
+		SceneManager.AddScene("credits", CreditsScene);
 	}
 
 	/// <summary>Starts the game as the player does: the first scene, then the title.</summary>
@@ -26,6 +30,12 @@ public static partial class Scenes
 		SceneManager.LoadNow("startup");
 		Engine.Step();
 		UnityEngine.Object.FindObjectOfType<StartUp>().GoToTitle();
+	}
+
+	/// <summary>No scene change under way and the fade gone.</summary>
+	public static bool Settled()
+	{
+		return !SceneLoader.changingScene && SceneLoader.instance.GetComponent<SpriteRenderer>().color.a == 0;
 	}
 
 	public static AudioMixer mixer;
@@ -175,8 +185,8 @@ public static partial class Scenes
 		GameObject go = Object("Stage Select", null, -8, 5);
 		StageSelect stages = go.AddComponent<StageSelect>();
 		stages.backToModeSelect = true;
-		TextMenu.MenuItem[] items = new TextMenu.MenuItem[3];
-		string[] names = { "1-1: Big Walker", "1-2: Big Walker", "1-3: Big Walker" };
+		TextMenu.MenuItem[] items = new TextMenu.MenuItem[2];
+		string[] names = { "1-1: Big Walker", "1-2: Big Walker" };
 		for (int i = 0; i < items.Length; i++) {
 			int act = i + 1;
 			items[i] = Item(names[i], () => { stages.SetAct(act); stages.JumpToScene("stage"); stages.TimeAttack("stage"); });

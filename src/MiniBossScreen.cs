@@ -468,7 +468,7 @@ public class MiniBossScreen : MonoBehaviour
             MusicPlayer.instance.SendMessage("ResumeLevelMusic");
             yield return new WaitForSeconds(1.3f);
             CameraController.state = returnToState;
-            ResumeScrolling(false);
+            StartCoroutine(ResumeScrolling(false));
             Timer.pauseTimer = false;
         }
     }

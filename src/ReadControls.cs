@@ -39,6 +39,8 @@ public class ReadControls : MonoBehaviour {
         } 
 
 		isNintendo = Application.platform == RuntimePlatform.Switch;
+		// The saved preset picks the gamepad buttons that SetDefaults binds.
+		controlType = PlayerPrefs.GetInt("ControlPreset", 0);
 
 		// Defaults must exist before LoadBindings, because saved bindings are loaded into this
 		// same binding set; with no "Bindings" key the defaults stay in use.

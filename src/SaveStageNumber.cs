@@ -22,11 +22,11 @@ public class SaveStageNumber : MonoBehaviour
 		if(increaseNumber)
 			saveValue++;
 		
-		// The stored maximum is always read from "SaveLvl", even when frenzy mode writes to
-		// "FrenzyLvl".
-		PlayerPrefs.SetInt(GameControl.frenzyMode ? "FrenzyLvl" : "SaveLvl", Mathf.Max(PlayerPrefs.GetInt("SaveLvl", 1), saveValue));
+		// The stored maximum is read from the key that is written.
+		string key = GameControl.frenzyMode ? "FrenzyLvl" : "SaveLvl";
+		PlayerPrefs.SetInt(key, Mathf.Max(PlayerPrefs.GetInt(key, 1), saveValue));
 		
-		Debug.Log("Saved Level: " + Mathf.Max(PlayerPrefs.GetInt("SaveLvl", 1), saveValue));
+		Debug.Log("Saved Level: " + PlayerPrefs.GetInt(key, 1));
 	}
 
 	public void SaveTime(float time)

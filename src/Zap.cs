@@ -384,7 +384,7 @@ public class Zap : MonoBehaviour {
         instantiatedBullet.GetComponent<Rigidbody2D>().velocity = transform.parent.right * body.velocity.x;
         if (!GameControl.frenzyMode && !movementScript.shmupMode)
         {
-            UIBar.heat.CurrentValue += normalHeat;
+            UIBar.heat.CurrentValue += laserHeat;
         }
         recharge = laserSpeed;
     }

@@ -86,14 +86,19 @@ namespace UnityEngine
 				built.Add(go);
 		}
 
+		/// <summary>Registers a new component with the loop and the physics.</summary>
+		internal static void Track(Component c)
+		{
+			if (c is MonoBehaviour mb)
+				scripts.Add(mb);
+			Physics2D.Track(c);
+		}
+
 		internal static void Added(Component c)
 		{
-			if (c is MonoBehaviour mb) {
-				scripts.Add(mb);
-				if (buildDepth == 0 && !c.go.IsAsset && c.go.activeInHierarchy)
-					Wake(mb);
-			}
-			Physics2D.Track(c);
+			Track(c);
+			if (c is MonoBehaviour mb && buildDepth == 0 && !c.go.IsAsset && c.go.activeInHierarchy)
+				Wake(mb);
 		}
 
 		/// <summary>Keeps a tree out of the scene: a prefab, which only Instantiate brings to life.</summary>

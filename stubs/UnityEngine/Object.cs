@@ -237,7 +237,7 @@ namespace UnityEngine
 	/// <summary>A component that can be switched on and off.</summary>
 	public class Behaviour : Component
 	{
-		bool on = true;
+		[SerializeField] bool on = true;
 		public bool enabled
 		{
 			get { return on; }

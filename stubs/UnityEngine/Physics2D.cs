@@ -203,11 +203,12 @@ namespace UnityEngine
 					MoveAxis(body, own, live, 0, delta.x / steps);
 					MoveAxis(body, own, live, 1, delta.y / steps);
 				}
+				Separate(body, own, live);
 			}
 			Contacts(LiveColliders());
 		}
 
-		/// <summary>Moves the body along one axis and pushes it back out of whatever solid it entered.</summary>
+		/// <summary>Moves the body along one axis and pushes it back out of the solids that move took it into.</summary>
 		static void MoveAxis(Rigidbody2D body, Collider2D[] own, Collider2D[] live, int axis, float d)
 		{
 			if (d == 0)
@@ -216,23 +217,44 @@ namespace UnityEngine
 			p[axis] += d;
 			body.transform.position = p;
 			foreach (Collider2D c in own)
-				foreach (Collider2D o in live) {
-					if (o.isTrigger || o.attachedRigidbody == body || !Collide(c, o))
-						continue;
+				foreach (Collider2D o in Solids(body, c, live)) {
 					Bounds a = c.bounds, b = o.bounds;
-					if (Gap(a, b, 0) >= 0 || Gap(a, b, 1) >= 0)
+					float shift = d > 0 ? b.min[axis] - a.max[axis] : b.max[axis] - a.min[axis];
+					if (Gap(a, b, 0) >= 0 || Gap(a, b, 1) >= 0 || Mathf.Abs(shift) > Mathf.Abs(d) + 0.01f)
 						continue;
 					PlatformEffector2D oneWay = o.usedByEffector ? o.GetComponent<PlatformEffector2D>() : null;
-					if (oneWay != null && oneWay.useOneWay && (axis == 0 || d > 0 || a.min.y - d < b.max.y - 0.05f))
+					if (oneWay != null && oneWay.useOneWay && (axis == 0 || d > 0))
 						continue;
-					float shift = d > 0 ? b.min[axis] - a.max[axis] : b.max[axis] - a.min[axis];
-					p = body.transform.position;
-					p[axis] += shift;
-					body.transform.position = p;
-					Vector2 v = body.velocity;
-					if (v[axis] * d > 0) v[axis] = 0;
-					body.velocity = v;
+					Push(body, axis, shift);
 				}
+		}
+
+		/// <summary>Pushes the body out of solids it overlapped before it moved, the shortest way.</summary>
+		static void Separate(Rigidbody2D body, Collider2D[] own, Collider2D[] live)
+		{
+			foreach (Collider2D c in own)
+				foreach (Collider2D o in Solids(body, c, live)) {
+					Bounds a = c.bounds, b = o.bounds;
+					if (Gap(a, b, 0) >= 0 || Gap(a, b, 1) >= 0 || o.usedByEffector)
+						continue;
+					int axis = Gap(a, b, 0) > Gap(a, b, 1) ? 0 : 1;
+					Push(body, axis, a.center[axis] < b.center[axis] ? b.min[axis] - a.max[axis] : b.max[axis] - a.min[axis]);
+				}
+		}
+
+		static IEnumerable<Collider2D> Solids(Rigidbody2D body, Collider2D c, Collider2D[] live)
+		{
+			return live.Where(o => !o.isTrigger && o.attachedRigidbody != body && Collide(c, o));
+		}
+
+		static void Push(Rigidbody2D body, int axis, float shift)
+		{
+			Vector3 p = body.transform.position;
+			p[axis] += shift;
+			body.transform.position = p;
+			Vector2 v = body.velocity;
+			if (v[axis] * shift < 0) v[axis] = 0;
+			body.velocity = v;
 		}
 
 		static void Contacts(Collider2D[] live)

@@ -39,15 +39,9 @@ namespace UnityEngine
 		public bool enabled { get { return on; } set { on = value; } }
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public Material sharedMaterial;
-		public Material material
-		{
-			get {
-				if (sharedMaterial == null) sharedMaterial = new Material(Shader.Find("Sprites/Default"));
-				return sharedMaterial;
-			}
-			set { sharedMaterial = value; }
-		}
+		static readonly Material defaultMaterial = new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" };
+		public Material sharedMaterial = defaultMaterial;
+		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public bool isVisible
 		{

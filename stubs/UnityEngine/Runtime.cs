@@ -253,7 +253,7 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-			"Ground", "Player", "Enemies", "NoPlayerCollide", "SoftCollision" };
+			"Ground", "Player", "PlayerHitbox", "Enemies", "NoPlayerCollide", "SoftCollision", "Bullets" };
 		int mask;
 		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }

@@ -114,6 +114,7 @@ namespace UnityEngine
 				if (!(c is Transform) && !c.destroyed) {
 					Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
 					go.Attach(copy);
+					Engine.Track(copy);
 					map[c] = copy;
 				}
 			foreach (Transform child in source.transform.children.ToArray())

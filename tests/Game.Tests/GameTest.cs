@@ -41,10 +41,12 @@ public abstract class GameTest : IDisposable
 		WaitForScene("menu");
 	}
 
-	protected void WaitForScene(string name, int maxFrames = 1200)
+	/// <summary>Runs until the scene is loaded and faded in, and the loader is done with it.</summary>
+	protected static void WaitForScene(string name, int maxFrames = 1200)
 	{
-		Assert.True(Engine.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == name && !SceneLoader.changingScene, maxFrames),
+		Assert.True(Engine.StepUntil(() => Scenes.Settled() && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == name, maxFrames),
 			"scene " + name + " not reached; in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Engine.Step(2);
 	}
 
 	/// <summary>Holds the keys for that many frames, then lets go for one frame.</summary>
