@@ -18,6 +18,7 @@ public static partial class Scenes
 		SceneManager.AddScene("stage select", StageSelectScene);
 		SceneManager.AddScene("shigg intro", ShiggIntro);
 		SceneManager.AddScene("stage", Stage);
+		SceneManager.AddScene("shmup", Shmup);
 		SceneManager.AddScene("ending", Ending);
 		SceneManager.AddScene("credits", CreditsScene);
 	}

@@ -63,13 +63,32 @@ public static partial class Scenes
 		return boom;
 	}
 
-	static void Stage()
+	/// <summary>What every stage holds: layers, player, act start, saving, hit-stop, sounds, explosions, camera.</summary>
+	static void StageCommon(bool shmup, int act, string music, float rightLimit)
 	{
 		Layers();
+		Player(shmup);
+		Act(act, -10);
+		Object("Save Stage Number").AddComponent<SaveStageNumber>().stageNumber = 0;
+		Object("Time Stop").AddComponent<TimeStop>();
+		GameObject audio = Object("General Audio");
+		audio.AddComponent<AudioSource>();
+		audio.AddComponent<GeneralAudio>();
+		ObjectPool pool = Object("Object Pool").AddComponent<ObjectPool>();
+		pool.pools = new[] { new ObjectPool.Pool { tag = "Explosion", prefab = Explosion(), size = 12 } };
+		Music(Clip(music, 90));
+		StageCamera(rightLimit);
+		foreach (float x in new float[] { -200, 300 })
+			Object("Camera Path", null, x, 0).tag = "CameraPath";
+	}
+
+	/// <summary>Acts 1 and 2 on foot; the end of act 2 leads to the shoot-'em-up act.</summary>
+	static void Stage()
+	{
 		Ground(50, -8, 170, 2);
-		Player();
-		Act(1, -10);
+		StageCommon(false, 1, "stage music", 128);
 		Act(2, 82);
+		Talker(2);
 		GameObject checkpoint = Object("Checkpoint", null, 8, -5);
 		checkpoint.AddComponent<CheckPoint>();
 		Box(checkpoint, 1, 6, true);
@@ -79,23 +98,54 @@ public static partial class Scenes
 		Shooter(32, -5);
 		Dismount(38);
 		Hive(46, -5);
-		Object("Save Stage Number").AddComponent<SaveStageNumber>().stageNumber = 0;
-		Object("Time Stop").AddComponent<TimeStop>();
-		GameObject audio = Object("General Audio");
-		audio.AddComponent<AudioSource>();
-		audio.AddComponent<GeneralAudio>();
-		ObjectPool pool = Object("Object Pool").AddComponent<ObjectPool>();
-		pool.pools = new[] { new ObjectPool.Pool { tag = "Explosion", prefab = Explosion(), size = 12 } };
-		Music(Clip("stage music", 90));
 		GameObject trigger = Object("Music Trigger", null, 86, -5);
 		Box(trigger, 1, 8, true);
 		MusicTrigger musicTrigger = trigger.AddComponent<MusicTrigger>();
 		musicTrigger.music = Clip("hive music", 90);
-		StageCamera();
 		BossScreen(64, false);
-		BossScreen(112, true);
-		foreach (float x in new float[] { -200, 300 })
-			Object("Camera Path", null, x, 0).tag = "CameraPath";
+		MiniBossScreen last = BossScreen(112, false);
+		last.nextActIsSeparateScene = true;
+		last.nextActScene = "shmup";
+		last.nextActNumber = 3;
+	}
+
+	/// <summary>Act 3 in the ship: the camera scrolls on its own to a boss whose lines play first; its fall ends the world.</summary>
+	static void Shmup()
+	{
+		StageCommon(true, 3, "sky music", 70);
+		Object("Shmup Dialogue").AddComponent<ShmupDialogue>();
+		Shooter(20, 2);
+		GameObject boss = EnemyObject(Object("Tuff Boss", null, 52, 0), 6, "tuff boss");
+		Box(boss, 3, 3);
+		Enemy enemy = boss.GetComponent<Enemy>();
+		enemy.dramaticBossDeath = true;
+		enemy.bossImplosionSound = enemy.miniExplosionSound = Clip("boom", 0.3f);
+		enemy.maxDropStars = enemy.minDropStars = 0;
+		SineCosine wave = boss.AddComponent<SineCosine>();
+		wave.distance = new Vector2(1, 3);
+		wave.speed = new Vector2(1, 2);
+		BossHealthBar bar = boss.AddComponent<BossHealthBar>();
+		bar.enemyScripts = new[] { enemy };
+		bar.enabled = false;
+		Spawner gun = Object("Boss Gun", boss.transform).AddComponent<Spawner>();
+		gun.active = true;
+		gun.prefabsToSpawn = new[] { EnemyShot() };
+		gun.timeBetweenSpawns = 1;
+		gun.initialVelocity = new Vector2(-8, 0);
+		gun.ignoreRotation = true;
+		TuffCookie tuff = boss.AddComponent<TuffCookie>();
+		tuff.spawners = gun.gameObject;
+		tuff.spawners.SetActive(false);
+		tuff.bossMusic = Clip("boss music", 60);
+		tuff.introScene = new ShmupDialogue.Scene { lines = new[] { Line("boss-hello", boss.transform), Line("player-ready", null) } };
+		GameObject go = Object("Boss Screen", null, 52, 0);
+		MiniBossScreen screen = go.AddComponent<MiniBossScreen>();
+		screen.endOfLevel = screen.endOfWorld = true;
+		screen.worldToGoTo = 6;
+		screen.scrollStyle = MiniBossScreen.ScrollStyle.none;
+		screen.enemiesToDefeat.Add(boss);
+		screen.waitBeforeResuming = 0.5f;
+		screen.oneLiners = new[] { Line("player-cleared", null) };
 	}
 
 	static void Act(int act, float x)
@@ -106,17 +156,18 @@ public static partial class Scenes
 	}
 
 	/// <summary>The player: body, hitbox, movement, jump, gun, damage, voice and flicker.</summary>
-	static GameObject Player()
+	static GameObject Player(bool shmup)
 	{
 		GameObject go = Object("Player", null, -10, -6);
 		go.tag = "Player";
 		go.layer = LayerMask.NameToLayer("Player");
-		Rigidbody2D body = Body(go);
+		Rigidbody2D body = Body(go, shmup ? 0 : 3);
 		Box(go, 1, 2);
 		go.AddComponent<AudioSource>();
 		go.AddComponent<FlickerSprite>();
 		Player player = go.AddComponent<Player>();
 		player.introTime = 0.5f;
+		player.shmupMode = shmup;
 
 		GameObject sprite = Object("Sprite", go.transform);
 		SpriteRenderer render = Picture(sprite, "player", 16, 32);
@@ -135,6 +186,7 @@ public static partial class Scenes
 		grunts.ouch = grunts.uhOh = grunts.whoa = grunts.tired = grunts.lava = yell;
 
 		PlayerMovement movement = go.AddComponent<PlayerMovement>();
+		movement.shmupMode = shmup;
 		movement.topSpeed = 8;
 		movement.acceleration = 60;
 		movement.deceleration = 60;
@@ -182,6 +234,11 @@ public static partial class Scenes
 		hurt.buttSmoke = Particles("Smoke", damage.transform);
 
 		player.disableScripts = new MonoBehaviour[] { movement, flap, hurt, Gun(go, movement, render, anim) };
+		if (shmup) {
+			ShipMovement ship = go.AddComponent<ShipMovement>();
+			ship.shipMovementSpeed = new Vector2(8, 6);
+			ship.body = body;
+		}
 		return go;
 	}
 
@@ -426,7 +483,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>A boss screen: the camera stops, the boss comes, and its death ends the act.</summary>
-	static void BossScreen(float x, bool endOfWorld)
+	static MiniBossScreen BossScreen(float x, bool endOfWorld)
 	{
 		GameObject go = Object("Boss Screen", null, x, 0);
 		MiniBossScreen screen = go.AddComponent<MiniBossScreen>();
@@ -446,11 +503,23 @@ public static partial class Scenes
 		wall.SetActive(false);
 		screen.barriers = new[] { wall };
 		screen.oneLiners = new[] { Line("player-cleared", null) };
+		return screen;
+	}
+
+	/// <summary>Someone by the road who talks when the player walks up, and stops when the player walks away.</summary>
+	static void Talker(float x)
+	{
+		GameObject go = Object("Talker", null, x, -6);
+		Picture(go, "talker", 16, 32);
+		Box(go, 3, 4, true);
+		DialogueTrigger talk = go.AddComponent<DialogueTrigger>();
+		talk.dialogue = new[] { Line("talker-1", go.transform), Line("talker-2", go.transform) };
+		talk.stopDistance = 10;
 	}
 
 	static DialogueController.Dialogue Line(string key, Transform speaker)
 	{
-		return new DialogueController.Dialogue { localizationKey = key, sourceCharacter = speaker, voiceClip = Clip("voice", 1), text = "" };
+		return new DialogueController.Dialogue { localizationKey = key, sourceCharacter = speaker, voiceClip = Clip("voice", 1), text = LocalizedText.strings[key] };
 	}
 
 	static Transform Bar(Transform hud, UIBar.Bar type, int size, float x, float y)
@@ -461,7 +530,8 @@ public static partial class Scenes
 		bar.barSize = size;
 		bar.fullBar = Sprite("full", 4, 8);
 		bar.emptyBar = Sprite("empty", 4, 8);
-		bar.reductionBar = Sprite("reduction", 4, 8);
+		if (type == UIBar.Bar.Health || type == UIBar.Bar.Boss)
+			bar.reductionBar = Sprite("reduction", 4, 8);
 		bar.extendedBar = Sprite("extended", 4, 8);
 		bar.reductionShowTime = 0.5f;
 		bar.segmentObject = Object("Segment", go.transform);
@@ -472,13 +542,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>The camera and what rides on it: HUD, title card, stage clear, go sign, pause and dialogue.</summary>
-	static void StageCamera()
+	static void StageCamera(float rightLimit)
 	{
 		Camera cam = Build.Camera(-6, 0);
 		GameObject go = cam.gameObject;
 		CameraController controller = go.AddComponent<CameraController>();
 		controller.leftLimit = Object("Left Limit", null, -22, 0).transform;
-		controller.rightLimit = Object("Right Limit", null, 128, 0).transform;
+		controller.rightLimit = Object("Right Limit", null, rightLimit, 0).transform;
 		GameObject warning = Prefab("Warning");
 		warning.AddComponent<WarningSign>();
 		controller.warningSymbol = warning;
