@@ -150,7 +150,7 @@ public static partial class Scenes
 
 	static void Act(int act, float x)
 	{
-		GameObject start = Object("Act " + act, null, x, -6);
+		GameObject start = Object("Act " + act, null, x, -5.6f);
 		start.AddComponent<ActStartPos>().act = act;
 		start.GetComponent<CheckPoint>().cutOffLeft = false;
 	}
@@ -162,7 +162,7 @@ public static partial class Scenes
 		go.tag = "Player";
 		go.layer = LayerMask.NameToLayer("Player");
 		Rigidbody2D body = Body(go, shmup ? 0 : 3);
-		Box(go, 1, 2);
+		Box(go, 1, 2).offset = new Vector2(0, -0.4f);
 		go.AddComponent<AudioSource>();
 		go.AddComponent<FlickerSprite>();
 		Player player = go.AddComponent<Player>();
@@ -193,7 +193,7 @@ public static partial class Scenes
 		movement.crawlSpeed = 3;
 		movement.speedBrake = 20;
 		movement.crouchHitbox = new Vector2(1, 1);
-		movement.crouchOffset = new Vector2(0, -0.5f);
+		movement.crouchOffset = new Vector2(0, -0.9f);
 		movement.dashLength = 0.25f;
 		movement.dashSpeed = 20;
 		movement.dashWaitTime = 0.3f;
@@ -628,6 +628,7 @@ public static partial class Scenes
 			Item("Resume", () => menu.ResumeGame()),
 			Item("Restart", () => menu.ReloadCheckpoint()),
 			Item("Quit", () => menu.QuitToMenu()));
+		text.ignoreStartButton = true;
 		menu = screen.AddComponent<PauseMenu>();
 		menu.menuScript = text;
 		menu.pauseAudio = pause.pauseAudio;
