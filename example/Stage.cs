@@ -55,9 +55,9 @@ public static partial class Scenes
 		return particles;
 	}
 
-	static GameObject Explosion()
+	static GameObject Explosion(string name = "Explosion")
 	{
-		GameObject boom = Prefab("Explosion");
+		GameObject boom = Prefab(name);
 		Picture(boom, "explosion", 32, 32);
 		boom.AddComponent<AudioSource>().clip = Clip("boom", 0.5f);
 		return boom;
@@ -115,7 +115,7 @@ public static partial class Scenes
 		StageCommon(true, 3, "sky music", 70);
 		Object("Shmup Dialogue").AddComponent<ShmupDialogue>();
 		Shooter(20, 2);
-		GameObject boss = EnemyObject(Object("Tuff Boss", null, 52, 0), 6, "tuff boss");
+		GameObject boss = EnemyObject(Object("Tuff Boss", null, 52, 0), 4, "tuff boss");
 		Box(boss, 3, 3);
 		Enemy enemy = boss.GetComponent<Enemy>();
 		enemy.dramaticBossDeath = true;
@@ -130,7 +130,7 @@ public static partial class Scenes
 		Spawner gun = Object("Boss Gun", boss.transform).AddComponent<Spawner>();
 		gun.active = true;
 		gun.prefabsToSpawn = new[] { EnemyShot() };
-		gun.timeBetweenSpawns = 1;
+		gun.timeBetweenSpawns = 2;
 		gun.initialVelocity = new Vector2(-8, 0);
 		gun.ignoreRotation = true;
 		TuffCookie tuff = boss.AddComponent<TuffCookie>();
@@ -253,7 +253,7 @@ public static partial class Scenes
 		Bullet bullet = shot.AddComponent<Bullet>();
 		bullet.movementSpeed = speed;
 		bullet.lifeTime = life;
-		bullet.explosionObjet = Explosion();
+		bullet.explosionObjet = Explosion("Spark");
 		bullet.explosionPosition = shot.transform;
 		return shot;
 	}
@@ -362,7 +362,7 @@ public static partial class Scenes
 		Enemy enemy = go.AddComponent<Enemy>();
 		enemy.health = health;
 		enemy.hitSound = Clip("enemy hit", 0.1f);
-		enemy.explosionPrefab = Explosion();
+		enemy.explosionPrefab = Explosion("Boom");
 		enemy.star = Star();
 		enemy.maxDropStars = 2;
 		enemy.minDropStars = 1;
@@ -393,7 +393,7 @@ public static partial class Scenes
 	{
 		GameObject go = EnemyObject(Object("Walker", null, x, y), 3, "walker");
 		Body(go);
-		Box(go, 1, 1);
+		Box(go, 1, 2);
 		PatrolLeftright patrol = go.AddComponent<PatrolLeftright>();
 		patrol.xSpeed = 2;
 		patrol.raycastLength = 1;
@@ -438,7 +438,7 @@ public static partial class Scenes
 		Box(go, 2, 2);
 		GameObject walker = EnemyObject(Prefab("Small Walker"), 1, "small walker");
 		Body(walker);
-		Box(walker, 0.8f, 0.8f);
+		Box(walker, 0.8f, 1.8f);
 		PatrolLeftright patrol = walker.AddComponent<PatrolLeftright>();
 		patrol.xSpeed = 3;
 		patrol.fallOffLedges = true;

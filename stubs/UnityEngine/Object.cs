@@ -138,15 +138,16 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		/// <summary>Adds the component, after the components it requires.</summary>
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type needed in r.types)
+					if (GetComponent(needed) == null)
+						AddComponent(needed);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Serialization.Normalize(c);
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type needed in r.types)
-					if (needed != null && GetComponent(needed) == null)
-						AddComponent(needed);
 			Engine.Added(c);
 			return c;
 		}
