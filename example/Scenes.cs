@@ -44,7 +44,8 @@ public static partial class Scenes
 	/// <summary>The first scene: the objects that persist, then a call to the title.</summary>
 	static void Startup()
 	{
-		Camera();
+		Camera().gameObject.AddComponent<Force169>();
+		Text("FPS Counter", null, 12, 8, "").gameObject.AddComponent<FPSCounter>();
 		mixer = new AudioMixer();
 		GameObject control = Object("GameControl");
 		Picture(control, "fade", 512, 288).color = new Color(0, 0, 0, 0);
@@ -134,6 +135,7 @@ public static partial class Scenes
 		optionsScript.screenShakeItemNo = 4;
 		optionsScript.screenModeItemNo = 5;
 		optionsScript.ammoPickupItemNo = 6;
+		optionsScript.aimModeItemNo = 7;
 		optionsScript.difficultyItemNo = 8;
 		optionsScript.controlPresetNo = 9;
 		optionsScript.controlsItemNo = 10;
@@ -175,7 +177,8 @@ public static partial class Scenes
 			modes.selections[i] = Picture(Object("Mode " + i, go.transform, -8 + i * 8, 2), "mode " + i, 96, 96);
 			Picture(Object("Icon", modes.selections[i].transform), "icon " + i);
 		}
-		modes.descriptionText = Text("Description", go.transform, -12, -5, "", "", 40);
+		modes.descriptionText = Object("Description", go.transform, -12, -5).AddComponent<TextBlitter>();
+		modes.descriptionText.lineWidth = 40;
 	}
 
 	/// <summary>The stages reached so far, with best times and difficulty marks; cancel goes back to mode select.</summary>
@@ -186,11 +189,12 @@ public static partial class Scenes
 		GameObject go = Object("Stage Select", null, -8, 5);
 		StageSelect stages = go.AddComponent<StageSelect>();
 		stages.backToModeSelect = true;
-		TextMenu.MenuItem[] items = new TextMenu.MenuItem[2];
-		string[] names = { "1-1: Big Walker", "1-2: Big Walker" };
+		TextMenu.MenuItem[] items = new TextMenu.MenuItem[3];
+		string[] names = { "1-1: Big Walker", "1-2: Big Walker", "1-3: Tuff Cookie" };
 		for (int i = 0; i < items.Length; i++) {
 			int act = i + 1;
-			items[i] = Item(names[i], () => { stages.SetAct(act); stages.JumpToScene("stage"); stages.TimeAttack("stage"); });
+			string scene = act < 3 ? "stage" : "shmup";
+			items[i] = Item(names[i], () => { stages.SetAct(act); stages.JumpToScene(scene); stages.TimeAttack(scene); });
 		}
 		LoadFinishedLevels finished = go.AddComponent<LoadFinishedLevels>();
 		finished.menuScript = Build.Menu(go, "stageselect", items);

@@ -72,6 +72,7 @@ public class ControlConfig : MonoBehaviour {
         controlObject.characterActions.ListenOptions.OnBindingFound = (action, binding) => {
             if (binding == new KeyBindingSource(Key.Escape)) {
                 action.StopListeningForBinding();
+                CreateMenu();
                 return false;
             }
 
@@ -98,7 +99,7 @@ public class ControlConfig : MonoBehaviour {
 
     /// <summary>
     /// Reloads the last saved bindings, discarding unsaved edits; with nothing saved, the current
-    /// bindings are kept.
+    /// defaults come back.
     /// </summary>
     void CancelChanges() {
         LoadBindings();
@@ -124,6 +125,8 @@ public class ControlConfig : MonoBehaviour {
         if(PlayerPrefs.HasKey("Bindings")) {
             string json = PlayerPrefs.GetString("Bindings");
             controlObject.characterActions.Load(json);
+        } else {
+            controlObject.characterActions.Reset();
         }
     }
 }

@@ -60,7 +60,7 @@ public class LoadFinishedLevels : MonoBehaviour {
                 stext.Text = removeBossName(stext.Text);
             }
 
-            if(i < levelsBeaten) {
+            if(i < levelsBeaten || GameControl.timeAttack) {
                 StaticText stext = menuScript.items[i].transform.GetComponent<StaticText>();
                 stext.Text += " [/COLOR]";
 

@@ -13,6 +13,7 @@ public class OptionsMenu : MonoBehaviour {
 	public int screenShakeItemNo;
 	public int screenModeItemNo;
     public int ammoPickupItemNo;
+    public int aimModeItemNo;
     public int controlsItemNo;
     public int difficultyItemNo;
     public int controlPresetNo;
@@ -90,6 +91,7 @@ public class OptionsMenu : MonoBehaviour {
 		// Read from the current screen state, not from saved settings.
 		menu.items[screenModeItemNo].currentOption = Screen.fullScreen ? 1 : 0;
         menu.items[ammoPickupItemNo].currentOption = PlayerPrefs.GetInt("PickupMode", 0);
+        menu.items[aimModeItemNo].currentOption = PlayerPrefs.GetInt("AltAimMode", 0);
         menu.items[difficultyItemNo].currentOption = PlayerPrefs.GetInt("Difficulty", 2);
         menu.items[controlPresetNo].currentOption = PlayerPrefs.GetInt("ControlPreset", 0);
 	}

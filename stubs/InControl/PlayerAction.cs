@@ -141,6 +141,9 @@ namespace InControl {
 				return;
 			}
 			if (bindings.Contains(source)) {
+				// Already bound here: listening ends as if it had been added.
+				StopListeningForBinding();
+				options.OnBindingAdded?.Invoke(this, source);
 				return;
 			}
 			if (options.UnsetDuplicateBindingsOnSet) {
