@@ -122,7 +122,7 @@ public class SceneLoader : MonoBehaviour
 		GameControl.paused = false;
 		PauseMenu.isQuitting = false;
 
-		while(render.color.a > 0)
+		while(render.color.a > 0 && !changingScene)
 		{
 			Color c = render.color;
 			// The fade out runs at 5 per second, about a fifth of a second.

@@ -244,10 +244,11 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.go.activeInHierarchy && !mb.go.IsAsset; }
 
-		static void Each(string message, bool startedOnly = true)
+		/// <summary>Calls the message on the scripts that run when the pass begins; one switched on during it waits for the next frame.</summary>
+		static void Each(string message)
 		{
-			foreach (MonoBehaviour mb in scripts.ToArray())
-				if (Runs(mb) && (mb.started || !startedOnly))
+			foreach (MonoBehaviour mb in scripts.Where(s => Runs(s) && s.started).ToArray())
+				if (Runs(mb))
 					Messages.Call(mb, message);
 		}
 
@@ -330,6 +331,7 @@ namespace UnityEngine
 			Physics2D.Reset();
 			SceneManagement.SceneManager.Reset();
 			PlayerPrefs.Open(prefsFolder);
+			Application.isQuitting = false;
 		}
 
 		/// <summary>Unloads what the scene holds (all but the kept objects) before another is built.</summary>

@@ -111,7 +111,7 @@ namespace UnityEngine
 		internal static void Logged(string message, string trace, LogType type) { logMessageReceived?.Invoke(message, trace, type); }
 
 		/// <summary>Set once the game has asked to quit; the host ends the program.</summary>
-		public static bool isQuitting { get; private set; }
+		public static bool isQuitting { get; internal set; }
 		public static void Quit()
 		{
 			PlayerPrefs.Save();
@@ -152,7 +152,7 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 		public static bool fullScreen { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return fullScreen ? new Resolution { width = width, height = height, refreshRate = 60 } : new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{

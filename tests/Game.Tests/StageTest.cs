@@ -22,6 +22,7 @@ public abstract class StageTest : GameTest
 		SceneLoader.LoadScene(scene);
 		WaitForScene(scene);
 		Assert.True(Engine.StepUntil(() => Player.instance.state == Player.State.Normal));
+		Engine.Step(2);
 	}
 
 	/// <summary>Holds the keys until the condition holds (at most maxFrames), then lets go.</summary>

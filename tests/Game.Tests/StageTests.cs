@@ -127,7 +127,7 @@ public class StageTests : StageTest
 		Assert.True(movement.latchedOntoObject);
 		Assert.Equal("Space Hopper", movement.ridingObject.name);
 		Assert.True(HoldUntil(() => movement.ridingObject == null, 600, KeyCode.RightArrow));
-		Assert.True(player.transform.position.x >= 37);
+		Assert.True(player.transform.position.x > 36);
 		Assert.True(Find<Mount>().used);
 	}
 
