@@ -47,6 +47,8 @@ public static class Program
 		foreach (TextBlitter text in UnityEngine.Object.FindObjectsOfType<TextBlitter>())
 			if (text.shownText.Trim() != "")
 				shown += "\n" + (Selected(text) ? "> " : "  ") + text.name + ": " + text.shownText.Replace("\n", " / ");
+		shown += "\nMusic: " + (MusicPlayer.music != null && MusicPlayer.music.clip != null ? MusicPlayer.music.clip.name : "none")
+			+ ", window " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + (UnityEngine.Screen.fullScreen ? " full screen" : "");
 		if (Player.instance != null)
 			shown += "\nPlayer: " + Player.instance.state + " at " + Player.instance.transform.position
 				+ (UIBar.health != null ? ", health " + UIBar.health.CurrentValue : "")

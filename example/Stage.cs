@@ -15,6 +15,7 @@ public static partial class Scenes
 			ground = LayerMask.NameToLayer("Ground"), noPlayer = LayerMask.NameToLayer("NoPlayerCollide");
 		Physics2D.IgnoreLayerCollision(player, enemies);
 		Physics2D.IgnoreLayerCollision(player, noPlayer);
+		Physics2D.IgnoreLayerCollision(hitbox, noPlayer);
 		Physics2D.IgnoreLayerCollision(player, bullets);
 		Physics2D.IgnoreLayerCollision(hitbox, bullets);
 		Physics2D.IgnoreLayerCollision(hitbox, ground);
