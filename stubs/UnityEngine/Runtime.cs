@@ -177,9 +177,14 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> values;
 		static string file;
+		static bool hooked;
 
 		internal static void Open(string folder)
 		{
+			if (!hooked) {
+				hooked = true;
+				AppDomain.CurrentDomain.ProcessExit += (s, e) => Save();
+			}
 			folder = folder ?? Environment.GetEnvironmentVariable("PLAYERPREFS_DIR") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
 			file = Path.Combine(folder, "playerprefs.txt");
 			values = new Dictionary<string, object>();
@@ -199,10 +204,8 @@ namespace UnityEngine
 		static Dictionary<string, object> Values
 		{
 			get {
-				if (values == null) {
+				if (values == null)
 					Open(null);
-					AppDomain.CurrentDomain.ProcessExit += (s, e) => Save();
-				}
 				return values;
 			}
 		}

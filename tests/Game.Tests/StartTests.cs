@@ -1,3 +1,7 @@
+using Environment = System.Environment;
+using AppContext = System.AppContext;
+using Console = System.Console;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,5 +28,29 @@ public class StartTests : GameTest
 		Assert.True(kept != null && startScene == null);
 		Assert.NotNull(Object.FindObjectOfType<TitleMenu>());
 		Assert.Contains("New Game", Texts());
+	}
+
+	static string Run(string keys)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		Console.SetIn(new StringReader(keys));
+		try {
+			Program.Main();
+		} finally {
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	[Fact]
+	public void TheStartShowsTheTitleWithoutInputAndPlaysTypedKeysToTheStageClear()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
+		Assert.Contains("=== Screen: menu ===\n  Copyright", Run("").Replace("\r", ""));
+		string played = Run(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../example/play.keys")));
+		Assert.Contains("Saved Level: 1", played);
+		Assert.Contains("Stage Clear Text: STAGE CLEAR!", played);
 	}
 }
