@@ -120,8 +120,6 @@ namespace UnityEngine
 		public int GetInteger(string name) { return Get<int>(name); }
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void ResetTrigger(string name) { parameters.Remove(name); }
-		/// <summary>Host: whether the trigger has been set (and not reset).</summary>
-		public bool IsTriggerSet(string name) { return Get<bool>(name); }
 	}
 
 	/// <summary>Emits nothing; keeps whether it plays and emits.</summary>

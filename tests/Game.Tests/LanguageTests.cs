@@ -58,7 +58,7 @@ public class LanguageTests : GameTest
 				"loading", "title-copyright", "newgame-areyousure", "stage-clear", "stage-newrecord", "dialogue-skip",
 				"boss-hello", "player-ready", "player-cleared", "talker-1", "talker-2", "shigg-intro-1", "shigg-intro-2", "shigg-intro-3", "ending-1", "ending-2",
 				"credits-frenzyunlocked" });
-		Assert.Empty(keys.Where(k => !LocalizedText.strings.TryGetValue(k, out string text) || text.Trim() == ""));
+		Assert.DoesNotContain(keys, k => !LocalizedText.strings.TryGetValue(k, out string text) || text.Trim() == "");
 	}
 
 	[Fact]
@@ -98,7 +98,7 @@ public class LanguageTests : GameTest
 			Watch(() => SceneManager.GetActiveScene().name == "menu");
 		});
 		Assert.Empty(errors);
-		Assert.Empty(shown.Where(t => t.Contains("ERR:")));
+		Assert.DoesNotContain(shown, t => t.Contains("ERR:"));
 		foreach (string key in new[] { "newgame-areyousure", "modeselect-1", "modeselect-locked-2", "stageselect-1-1", "shigg-intro-3", "pause-restart", "ending-2", "credits-frenzyunlocked" })
 			Assert.Contains(shown, t => t.Replace("\n", "").Contains(LocalizedText.strings[key]));
 	}
