@@ -113,21 +113,22 @@ public static partial class Scenes
 		newGame.copyright = copyright;
 		sure.SetActive(false);
 
+		OptionsMenu optionsScript = null;
 		TextMenu optionsMenu = Build.Menu(options, "options",
-			Item("Sound", null, Volumes(v => options.GetComponent<OptionsMenu>().SetSoundVol(v))),
-			Item("Music", null, Volumes(v => options.GetComponent<OptionsMenu>().SetMusicVol(v))),
-			Item("Dialogue", null, Volumes(v => options.GetComponent<OptionsMenu>().SetDialogueVol(v))),
-			Item("No Flicker", null, Option("Off", () => options.GetComponent<OptionsMenu>().SetNoFlicker(0)), Option("On", () => options.GetComponent<OptionsMenu>().SetNoFlicker(1))),
-			Item("Screen Shake", null, Option("Off", () => options.GetComponent<OptionsMenu>().SetScreenShake(0)), Option("Low", () => options.GetComponent<OptionsMenu>().SetScreenShake(1)), Option("Full", () => options.GetComponent<OptionsMenu>().SetScreenShake(2))),
-			Item("Screen Mode", null, Option("Window", () => options.GetComponent<OptionsMenu>().SetScreenMode(false)), Option("Full Screen", () => options.GetComponent<OptionsMenu>().SetScreenMode(true))),
-			Item("Ammo Pickup", null, Option("Modern", () => options.GetComponent<OptionsMenu>().SetAmmoMode(0)), Option("Retro", () => options.GetComponent<OptionsMenu>().SetAmmoMode(1))),
-			Item("Aim Mode", null, Option("Hold", () => options.GetComponent<OptionsMenu>().SetAimMode(0)), Option("Toggle", () => options.GetComponent<OptionsMenu>().SetAimMode(1))),
-			Item("Difficulty", null, Option("Easiest", () => options.GetComponent<OptionsMenu>().SetDifficulty(0)), Option("Easy", () => options.GetComponent<OptionsMenu>().SetDifficulty(1)), Option("Normal", () => options.GetComponent<OptionsMenu>().SetDifficulty(2)), Option("Hard", () => options.GetComponent<OptionsMenu>().SetDifficulty(3)), Option("Hardest", () => options.GetComponent<OptionsMenu>().SetDifficulty(4))),
-			Item("Control Preset", null, Option("A", () => options.GetComponent<OptionsMenu>().SetControlPreset(0), true), Option("B", () => options.GetComponent<OptionsMenu>().SetControlPreset(1), true), Option("C", () => options.GetComponent<OptionsMenu>().SetControlPreset(2), true)),
+			Item("Sound", null, Volumes(v => optionsScript.SetSoundVol(v))),
+			Item("Music", null, Volumes(v => optionsScript.SetMusicVol(v))),
+			Item("Dialogue", null, Volumes(v => optionsScript.SetDialogueVol(v))),
+			Item("No Flicker", null, Option("Off", () => optionsScript.SetNoFlicker(0)), Option("On", () => optionsScript.SetNoFlicker(1))),
+			Item("Screen Shake", null, Option("Off", () => optionsScript.SetScreenShake(0)), Option("Low", () => optionsScript.SetScreenShake(1)), Option("Full", () => optionsScript.SetScreenShake(2))),
+			Item("Screen Mode", null, Option("Window", () => optionsScript.SetScreenMode(false)), Option("Full Screen", () => optionsScript.SetScreenMode(true))),
+			Item("Ammo Pickup", null, Option("Modern", () => optionsScript.SetAmmoMode(0)), Option("Retro", () => optionsScript.SetAmmoMode(1))),
+			Item("Aim Mode", null, Option("Hold", () => optionsScript.SetAimMode(0)), Option("Toggle", () => optionsScript.SetAimMode(1))),
+			Item("Difficulty", null, Option("Easiest", () => optionsScript.SetDifficulty(0)), Option("Easy", () => optionsScript.SetDifficulty(1)), Option("Normal", () => optionsScript.SetDifficulty(2)), Option("Hard", () => optionsScript.SetDifficulty(3)), Option("Hardest", () => optionsScript.SetDifficulty(4))),
+			Item("Control Preset", null, Option("A", () => optionsScript.SetControlPreset(0), true), Option("B", () => optionsScript.SetControlPreset(1), true), Option("C", () => optionsScript.SetControlPreset(2), true)),
 			Item("Controls", () => scenes.JumpToScene("controls")),
 			Item("Back", () => { title.SetActive(true); options.SetActive(false); }));
 		optionsMenu.horizontalMaxWidth = 30;
-		OptionsMenu optionsScript = options.AddComponent<OptionsMenu>();
+		optionsScript = options.AddComponent<OptionsMenu>();
 		optionsScript.soundVolItemNo = 0;
 		optionsScript.musicVolItemNo = 1;
 		optionsScript.dialogueVolItemNo = 2;
