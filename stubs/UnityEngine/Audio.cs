@@ -25,7 +25,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, playOnAwake = true, ignoreListenerPause, mute;
+		public bool loop, playOnAwake = true, ignoreListenerPause;
+
 		public float time;
 		bool playing, paused;
 		/// <summary>Host: the clips this source was asked to play, in order.</summary>

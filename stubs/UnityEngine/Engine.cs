@@ -274,7 +274,6 @@ namespace UnityEngine
 				Time.BeginFixed();
 				Each("FixedUpdate");
 				Physics2D.Simulate(Time.fixedDeltaTime);
-				Coroutines.Run(typeof(WaitForFixedUpdate));
 				ProcessDestroys();
 				RunStarts();
 				Time.EndFixed(frameDelta);

@@ -27,8 +27,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -53,7 +51,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -84,12 +81,6 @@ namespace UnityEngine
 		Func<bool> predicate;
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
 	}
 
 	/// <summary>Steps coroutines: at once when started, then in the frame's phases as their waits allow.</summary>
@@ -186,9 +177,9 @@ namespace UnityEngine
 				object w = c.waitFor;
 				bool later = Time.frameCount > c.stepFrame;
 				bool ready;
-				if (phase == typeof(WaitForEndOfFrame) || phase == typeof(WaitForFixedUpdate))
-					ready = w != null && w.GetType() == phase;
-				else if (w is WaitForEndOfFrame || w is WaitForFixedUpdate)
+				if (phase == typeof(WaitForEndOfFrame))
+					ready = w is WaitForEndOfFrame;
+				else if (w is WaitForEndOfFrame)
 					ready = false;
 				else if (w is WaitForSeconds)
 					ready = later && Time.time >= c.resumeTime;

@@ -47,7 +47,6 @@ namespace UnityEngine
 		}
 		public void MovePosition(Vector2 target) { moveTarget = target; }
 		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
 	/// <summary>An axis-aligned box in world space, from the object's position, scale and offset.</summary>
@@ -100,12 +99,9 @@ namespace UnityEngine
 		public Collider2D collider, otherCollider;
 		public Rigidbody2D rigidbody, otherRigidbody;
 		public ContactPoint2D[] contacts;
-		public Vector2 relativeVelocity;
 		public bool enabled = true;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public int contactCount { get { return contacts.Length; } }
-		public ContactPoint2D GetContact(int index) { return contacts[index]; }
 	}
 
 	public struct RaycastHit2D
@@ -154,13 +150,11 @@ namespace UnityEngine
 			if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
-		public static bool GetIgnoreCollision(Collider2D a, Collider2D b) { return ignored.Contains((a, b)); }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
 			if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
 			else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains((layer1, layer2)); }
 
 		static bool Live(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy && !c.gameObject.IsAsset; }
 		static Collider2D[] LiveColliders()
@@ -315,7 +309,6 @@ namespace UnityEngine
 			Rigidbody2D rs = self.attachedRigidbody, ro = other.attachedRigidbody;
 			return new Collision2D {
 				collider = other, otherCollider = self, rigidbody = ro, otherRigidbody = rs,
-				relativeVelocity = (ro == null ? Vector2.zero : ro.velocity) - (rs == null ? Vector2.zero : rs.velocity),
 				contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } }
 			};
 		}

@@ -75,9 +75,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor = Color.black;
 		public float aspect { get { return Screen.width * rect.width / (Screen.height * rect.height); } }
 		static List<Camera> all = new List<Camera>();
 		public Camera() { all.Add(this); }
@@ -99,11 +97,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - 0.5f) * orthographicSize * 2 * aspect, c.y + (p.y - 0.5f) * orthographicSize * 2, c.z + p.z);
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			return new Vector3((p.x - c.x) / (orthographicSize * 2 * aspect) + 0.5f, (p.y - c.y) / (orthographicSize * 2) + 0.5f, p.z - c.z);
-		}
 	}
 
 	/// <summary>Keeps the parameters the scripts set; no animation runs.</summary>
@@ -119,7 +112,6 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { return Get<int>(name); }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 	}
 
 	/// <summary>Emits nothing; keeps whether it plays and emits.</summary>
@@ -127,7 +119,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; } = true;
 		[SerializeField] bool emissionEnabled = true;
-		public int emitted;
 		public struct EmissionModule
 		{
 			internal ParticleSystem system;
@@ -137,6 +128,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Clear() { }
-		public void Emit(int count) { emitted += count; }
+		public void Emit(int count) { }
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
@@ -73,9 +72,7 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
 		public static bool anyKey { get { return now.Count > 0; } }
-		public static bool anyKeyDown { get { return now.Any(k => !before.Contains(k)); } }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -97,7 +94,6 @@ namespace UnityEngine
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 		}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
 	}
 
 	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Switch }
@@ -262,7 +258,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 		public static int GetMask(params string[] layerNames) { return layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l); }
 	}
 

@@ -21,8 +21,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool IsValid() { return name != null; }
-		public bool isLoaded { get { return IsValid() && SceneManager.GetActiveScene().name == name; } }
 	}
 
 	public enum LoadSceneMode { Single, Additive }
@@ -40,7 +38,6 @@ namespace UnityEngine.SceneManagement
 			scenes.Add(new KeyValuePair<string, Action>(name, build));
 		}
 
-		public static int sceneCountInBuildSettings { get { return scenes.Count; } }
 		public static Scene GetActiveScene() { return active; }
 
 		static Scene Named(string name)
@@ -60,7 +57,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { Queue(Named(sceneName)); }
 		public static void LoadScene(int sceneBuildIndex) { Queue(Numbered(sceneBuildIndex)); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(Named(sceneName)); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Numbered(sceneBuildIndex)); }
 
 		static AsyncOperation Queue(Scene scene)
 		{
