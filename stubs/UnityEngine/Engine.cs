@@ -40,12 +40,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool Call(MonoBehaviour target, string name)
+		internal static void Call(MonoBehaviour target, string name)
 		{
 			MethodInfo m = Find(target.GetType(), name);
 			if (m != null)
 				Call(target, m);
-			return m != null;
 		}
 
 		internal static bool Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)

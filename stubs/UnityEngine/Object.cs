@@ -146,7 +146,6 @@ namespace UnityEngine
 						AddComponent(needed);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
-			Serialization.Normalize(c);
 			Engine.Added(c);
 			return c;
 		}

@@ -64,7 +64,6 @@ namespace UnityEngine
 				return new Bounds(transform.TransformPoint(offset), new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0));
 			}
 		}
-		public bool OverlapPoint(Vector2 point) { return Physics2D.Contains(bounds, point); }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -254,10 +253,11 @@ namespace UnityEngine
 		static void Contacts(Collider2D[] live)
 		{
 			Dictionary<(Collider2D, Collider2D), bool> now = new Dictionary<(Collider2D, Collider2D), bool>();
+			Rigidbody2D[] owners = live.Select(c => c.attachedRigidbody).ToArray();
 			for (int i = 0; i < live.Length; i++)
 				for (int j = i + 1; j < live.Length; j++) {
 					Collider2D a = live[i], b = live[j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody2D ra = owners[i], rb = owners[j];
 					if ((ra == null && rb == null) || ra == rb || !Collide(a, b))
 						continue;
 					bool trigger = a.isTrigger || b.isTrigger;
