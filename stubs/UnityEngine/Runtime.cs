@@ -142,12 +142,13 @@ namespace UnityEngine
 		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 
-	/// <summary>The window: a size and a full-screen flag, nothing drawn.</summary>
+	/// <summary>The window: a size and a full-screen flag, nothing drawn; kept between starts, as the Unity player keeps them (in PlayerPrefs, under keys of its own).</summary>
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1280;
-		public static int height { get; private set; } = 720;
-		public static bool fullScreen { get; set; }
+		const string widthKey = "Screen Width", heightKey = "Screen Height", fullScreenKey = "Screen Full";
+		public static int width { get { return PlayerPrefs.GetInt(widthKey, 1280); } private set { PlayerPrefs.SetInt(widthKey, value); } }
+		public static int height { get { return PlayerPrefs.GetInt(heightKey, 720); } private set { PlayerPrefs.SetInt(heightKey, value); } }
+		public static bool fullScreen { get { return PlayerPrefs.GetInt(fullScreenKey, 0) == 1; } set { PlayerPrefs.SetInt(fullScreenKey, value ? 1 : 0); } }
 		public static Resolution currentResolution { get { return fullScreen ? new Resolution { width = width, height = height, refreshRate = 60 } : new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 12: the music player, the mixer and the window helpers.</summary>
+/// <summary>The music player, the mixer and the window helpers.</summary>
 public class AudioWindowTests : GameTest
 {
 	static float Mixer(string name)
@@ -136,7 +136,9 @@ public class AudioWindowTests : GameTest
 	[Fact]
 	public void FullScreenOnAFiveByFourMonitorIsLetterboxedAndADraggedWindowKeeps16By9()
 	{
+		Engine.Reset(prefs);
 		Screen.SetResolution(1280, 1024, true);
+		PlayerPrefs.Save();
 		Scenes.Boot(prefs);
 		Rect view = Camera.main.rect;
 		Assert.Equal(0.703f, view.height, 3);
@@ -147,13 +149,14 @@ public class AudioWindowTests : GameTest
 		Screen.SetResolution(1000, 700, false);
 		Engine.Step();
 		Assert.Equal((1000, 558), (Screen.width, Screen.height));
-		Screen.SetResolution(1280, 720, false);
 	}
 
 	[Fact]
 	public void WiderThan16By9IsPillarboxedInFullScreenAndCutToWidthInAWindow()
 	{
+		Engine.Reset(prefs);
 		Screen.SetResolution(2560, 1080, true);
+		PlayerPrefs.Save();
 		Scenes.Boot(prefs);
 		Rect view = Camera.main.rect;
 		Assert.Equal(0.75f, view.width, 3);

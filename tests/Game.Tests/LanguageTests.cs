@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 5: the language file holds every text the code and the example's scenes ask for.</summary>
+/// <summary>The language file holds every text the code and the example's scenes ask for.</summary>
 public class LanguageTests : GameTest
 {
 	readonly List<string> errors = new List<string>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 7: title, new game and continue, mode select and stage select, driven by keys.</summary>
+/// <summary>Title, new game and continue, mode select and stage select, driven by keys.</summary>
 public class MenuTests : GameTest
 {
 	const KeyCode Up = KeyCode.UpArrow, Down = KeyCode.DownArrow, Left = KeyCode.LeftArrow, Right = KeyCode.RightArrow, Ok = KeyCode.X, Cancel = KeyCode.V;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: the options menu and the rebinding menu, driven by keys, and what a restart keeps.</summary>
+/// <summary>The options menu and the rebinding menu, driven by keys, and what a restart keeps.</summary>
 public class OptionsTests : GameTest
 {
 	const KeyCode Up = KeyCode.UpArrow, Down = KeyCode.DownArrow, Left = KeyCode.LeftArrow, Right = KeyCode.RightArrow, Ok = KeyCode.X;
@@ -14,16 +14,16 @@ public class OptionsTests : GameTest
 	{
 		Boot();
 		OpenOptions();
-		// Sound, music, dialogue, no flicker, screen shake, (screen mode), ammo pickup, aim mode, difficulty, control preset.
-		KeyCode[] keys = { Left, Left, Left, Right, Left, KeyCode.None, Right, Right, Right, Right };
-		for (int i = 0; i < keys.Length; i++)
-			if (keys[i] != KeyCode.None) {
-				Select(i);
-				Press(1, keys[i]);
-				Engine.Step(12);
-			}
+		// Sound, music, dialogue, no flicker, screen shake, screen mode, ammo pickup, aim mode, difficulty, control preset.
+		KeyCode[] keys = { Left, Left, Left, Right, Left, Right, Right, Right, Right, Right };
+		for (int i = 0; i < keys.Length; i++) {
+			Select(i);
+			Press(1, keys[i]);
+			Engine.Step(12);
+		}
 		string[] shown = Items();
 		Assert.Equal("Sound: 9", shown[0]);
+		Assert.Equal("Screen Mode: Full Screen", shown[5]);
 		Assert.Equal("Control Preset: B", shown[9]);
 		AssertInForce();
 		Select(11);
@@ -117,6 +117,7 @@ public class OptionsTests : GameTest
 		Assert.Equal(90, PlayerPrefs.GetInt("SoundVol"));
 		Assert.True(Options.noFlicker);
 		Assert.Equal(1, Options.screenShakeLevel);
+		Assert.True(Screen.fullScreen);
 		Assert.True(PickupWeapon.retroWeaponSwap);
 		Assert.True(GameControl.altAimMode);
 		Assert.Equal(3, Difficulty.difficultyLevel);
