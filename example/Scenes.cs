@@ -190,12 +190,14 @@ public static partial class Scenes
 		GameObject go = Object("Stage Select", null, -8, 5);
 		StageSelect stages = go.AddComponent<StageSelect>();
 		stages.backToModeSelect = true;
-		TextMenu.MenuItem[] items = new TextMenu.MenuItem[3];
+		// One entry a save slot, 1-1 to 3-5; only the first three acts have scenes.
+		TextMenu.MenuItem[] items = new TextMenu.MenuItem[15];
 		string[] names = { "1-1: Big Walker", "1-2: Big Walker", "1-3: Tuff Cookie" };
 		for (int i = 0; i < items.Length; i++) {
 			int act = i + 1;
 			string scene = act < 3 ? "stage" : "shmup";
-			items[i] = Item(names[i], () => { stages.SetAct(act); stages.JumpToScene(scene); stages.TimeAttack(scene); });
+			items[i] = i < names.Length ? Item(names[i], () => { stages.SetAct(act); stages.JumpToScene(scene); stages.TimeAttack(scene); })
+				: Item((i / 5 + 1) + "-" + (i % 5 + 1), null);
 		}
 		LoadFinishedLevels finished = go.AddComponent<LoadFinishedLevels>();
 		finished.menuScript = Build.Menu(go, "stageselect", items);

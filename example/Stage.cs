@@ -147,6 +147,9 @@ public static partial class Scenes
 		screen.enemiesToDefeat.Add(boss);
 		screen.waitBeforeResuming = 0.5f;
 		screen.oneLiners = new[] { Line("player-cleared", null) };
+		// The story's last boss: its fall marks the game complete, then the screen ends the level.
+		screen.eventHandlesLevelEnd = true;
+		screen.bossDefeated = Event(() => { SaveStageNumber.instance.SaveCompletedGame(); screen.EndLevel(); });
 	}
 
 	static void Act(int act, float x)

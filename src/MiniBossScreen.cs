@@ -380,7 +380,7 @@ public class MiniBossScreen : MonoBehaviour
 
     private IEnumerator EndOfLevel()
     {
-        SaveStageNumber.instance.Save();
+        SaveStageNumber.instance.Save(true);
         levelCleared = true;
         enemiesDefeated = false;
         if (cutScene.Length > 0)

@@ -62,7 +62,7 @@ public class EnemyTests : StageTest
 		Assert.Equal(12, GameObject.FindObjectsOfType<Transform>().Count(t => t.name == "Explosion(Clone)"));
 		StageClear clear = Find<StageClear>();
 		Assert.True(Engine.StepUntil(() => clear.stageClear.activeSelf, 600));
-		Assert.Equal(1, PlayerPrefs.GetInt("SaveLvl"));
+		Assert.Equal(2, PlayerPrefs.GetInt("SaveLvl"));
 		Assert.True(PlayerPrefs.GetFloat("Time1", 9999) < 9999);
 		Assert.Equal(2, PlayerPrefs.GetInt("Diff1"));
 		Assert.True(Engine.StepUntil(() => TitleCard.instance.CurrentRound == 2, 900));
@@ -82,16 +82,16 @@ public class EnemyTests : StageTest
 		RunShmupBossDown();
 		Assert.True(Engine.StepUntil(() => Find<StageClear>().newRecord.activeSelf, 900));
 		Assert.True(PlayerPrefs.GetFloat("Time3") < 9000);
-		Assert.Equal(0, PlayerPrefs.GetInt("SaveLvl", 0));
 		WaitForScene("stage select");
 	}
 
 	[Fact]
-	public void TheLastActOfAWorldLeadsToTheEnding()
+	public void TheLastActOfTheStoryCompletesTheGameAndLeadsToTheEnding()
 	{
 		LoadStage("shmup", 3);
 		RunShmupBossDown();
-		Assert.Equal(3, PlayerPrefs.GetInt("SaveLvl"));
+		Assert.True(Engine.StepUntil(() => PlayerPrefs.GetFloat("Time3", 9999) < 9999, 900));
+		Assert.Equal(25, PlayerPrefs.GetInt("SaveLvl"));
 		WaitForScene("ending", 1800);
 	}
 

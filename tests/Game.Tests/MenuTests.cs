@@ -122,6 +122,15 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AfterTheStoryEveryStageIsOpenWithTheCursorOnTheLast()
+	{
+		Boot(p => PlayerPrefs.SetInt("SaveLvl", 25));
+		ToStageSelect(false);
+		Assert.Equal(15, Items().Length);
+		Assert.Equal("3-5", Selected());
+	}
+
+	[Fact]
 	public void TimeAttackListsTheBeatenStagesWithTheirTimesAndStartsFromAct1()
 	{
 		Boot(p => {

@@ -50,7 +50,7 @@ public class StartTests : GameTest
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
 		Assert.Contains("=== Screen: menu ===\n  Copyright", Run("").Replace("\r", ""));
 		string played = Run(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../example/play.keys")));
-		Assert.Contains("Saved Level: 1", played);
+		Assert.Contains("Saved Level: 2", played);
 		Assert.Contains("Stage Clear Text: STAGE CLEAR!", played);
 	}
 }
