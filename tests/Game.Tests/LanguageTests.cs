@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The language file holds every text the code and the example's scenes ask for.</summary>
+/// <summary>The language files hold every text the code and the example's scenes ask for.</summary>
 public class LanguageTests : GameTest
 {
 	readonly List<string> errors = new List<string>();
@@ -101,6 +102,26 @@ public class LanguageTests : GameTest
 		Assert.DoesNotContain(shown, t => t.Contains("ERR:"));
 		foreach (string key in new[] { "newgame-areyousure", "modeselect-1", "modeselect-locked-2", "stageselect-1-1", "shigg-intro-3", "pause-restart", "ending-2", "credits-frenzyunlocked" })
 			Assert.Contains(shown, t => t.Replace("\n", "").Contains(LocalizedText.strings[key]));
+	}
+
+	[Fact]
+	public void EachSystemLanguageLoadsItsOwnFileWithTheIdsOfTheEnglishOne()
+	{
+		CultureInfo culture = CultureInfo.CurrentUICulture;
+		try {
+			CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+			LocalizedText.LoadLanguageFile();
+			Dictionary<string, string> english = new Dictionary<string, string>(LocalizedText.strings);
+			foreach (string name in new[] { "ja-JP", "de-DE", "es-ES", "ko-KR", "zh-TW" }) {
+				CultureInfo.CurrentUICulture = new CultureInfo(name);
+				LocalizedText.LoadLanguageFile();
+				Assert.Equal(english.Keys.OrderBy(k => k), LocalizedText.strings.Keys.OrderBy(k => k));
+				Assert.NotEqual(english["title-newgame"], LocalizedText.strings["title-newgame"]);
+			}
+		} finally {
+			CultureInfo.CurrentUICulture = culture;
+			LocalizedText.strings.Clear();
+		}
 	}
 
 	[Fact]
