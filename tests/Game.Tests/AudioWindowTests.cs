@@ -133,14 +133,20 @@ public class AudioWindowTests : GameTest
 		Assert.Equal(!full, Cursor.visible);
 	}
 
+	/// <summary>Boots with the window left in full screen at that size by an earlier run; gives the first camera's view.</summary>
+	Rect BootInFullScreen(int width, int height)
+	{
+		Engine.Reset(prefs);
+		Screen.SetResolution(width, height, true);
+		PlayerPrefs.Save();
+		Scenes.Boot(prefs);
+		return Camera.main.rect;
+	}
+
 	[Fact]
 	public void FullScreenOnAFiveByFourMonitorIsLetterboxedAndADraggedWindowKeeps16By9()
 	{
-		Engine.Reset(prefs);
-		Screen.SetResolution(1280, 1024, true);
-		PlayerPrefs.Save();
-		Scenes.Boot(prefs);
-		Rect view = Camera.main.rect;
+		Rect view = BootInFullScreen(1280, 1024);
 		Assert.Equal(0.703f, view.height, 3);
 		Assert.Equal(0.148f, view.y, 3);
 		Assert.Equal(1024, Screen.height);
@@ -154,11 +160,7 @@ public class AudioWindowTests : GameTest
 	[Fact]
 	public void WiderThan16By9IsPillarboxedInFullScreenAndCutToWidthInAWindow()
 	{
-		Engine.Reset(prefs);
-		Screen.SetResolution(2560, 1080, true);
-		PlayerPrefs.Save();
-		Scenes.Boot(prefs);
-		Rect view = Camera.main.rect;
+		Rect view = BootInFullScreen(2560, 1080);
 		Assert.Equal(0.75f, view.width, 3);
 		Assert.Equal(0.125f, view.x, 3);
 		WaitForScene("menu");
