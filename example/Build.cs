@@ -84,7 +84,7 @@ public static class Build
 		prefab.AddComponent<StaticText>().localizationKey = "";
 		menu.itemTextPrefab = prefab;
 		menu.lineHeight = 1;
-		menu.selectionColor = new Color(0.5f, 0.5f, 0.5f);
+		menu.selectionColor = new Color(1, 1, 0.5f);
 		menu.optionsColor = new Color(1, 0.75f, 0);
 		menu.cursor = Object("Cursor", go.transform);
 		Picture(menu.cursor, "cursor");

@@ -518,6 +518,7 @@ public static partial class Scenes
 		Box(go, 3, 4, true);
 		DialogueTrigger talk = go.AddComponent<DialogueTrigger>();
 		talk.dialogue = new[] { Line("talker-1", go.transform), Line("talker-2", go.transform) };
+		talk.stopAtDistance = true;
 		talk.stopDistance = 10;
 	}
 

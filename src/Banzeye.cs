@@ -119,7 +119,7 @@ public class Banzeye : MonoBehaviour {
         while (enemyScript.health > 0) {
             Coroutine blindCo = StartCoroutine(BlindWalking());
             float startTime = Time.time;
-            while (Time.time < startTime + 7.5f) {
+            while (Time.time < startTime + 7.5f && !enemyScript.bossDying) {
                 float startTimeB = Time.time;
                 // Waits 0.3s between orders, so over 7.5s about 25 smash orders go to random arms;
                 // a busy arm ignores them.
@@ -159,7 +159,7 @@ public class Banzeye : MonoBehaviour {
                 if (!holdingMask && Mathf.Abs(Player.instance.transform.position.x - transform.position.x) > deadZone) {
                     yield return StartCoroutine(Step(Player.instance.transform.position.x));
                 } else if (holdingMask && Mathf.Abs(Player.instance.transform.position.x - (transform.position.x + 4)) > 0.5f) {
-                    yield return StartCoroutine(Step(Player.instance.transform.position.x + 4));
+                    yield return StartCoroutine(Step(Player.instance.transform.position.x - 4));
                 } else {
                     yield return new WaitForSeconds(0.25f);
                 }

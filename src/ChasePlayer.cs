@@ -145,10 +145,11 @@ public class ChasePlayer : MonoBehaviour {
 			if ( bounceInAir | grounded ) {
 				// Rolled every frame, so the chance of a bounce depends on frame rate.
 				if ( Random.Range(0.01f,1f) <= bounceLikelihood ) {
-					// Within maxBounceTime of the last bounce, no impulse is applied, but sound,
-					// animation and lastBounce still update.
+					// Within maxBounceTime of the last bounce, no impulse is applied, but sound and
+					// animation still play; only an impulse restarts that wait.
 					if ( Time.time - lastBounce > maxBounceTime ) {
 						body.velocity = new Vector2(body.velocity.x, Random.Range(bounceHeightMin,bounceHeightMax));
+						lastBounce = Time.time;
 					}
 					
 					if ( bounceSound != null ) {
@@ -158,7 +159,6 @@ public class ChasePlayer : MonoBehaviour {
 						sounds.Play ();
 					}
 					
-					lastBounce = Time.time;
 					landedSound = false;
 					
 					if ( anim != null && !GameControl.paused ) {

@@ -38,7 +38,7 @@ public class CurveObjects : MonoBehaviour
             // position on the line between start and end points
             Vector3 point = Vector3.Lerp(startPoint.position, endPoint.position, t);
             // angle of that line     
-            float angle = Vector2.SignedAngle(startPoint.position, endPoint.position);
+            float angle = Vector2.SignedAngle(Vector2.right, endPoint.position - startPoint.position);
 
             // height amount relative to the line
             float height = curve.Evaluate(t) * curveAmount;

@@ -28,17 +28,18 @@ public class DialogueTrigger : MonoBehaviour
         {
             StartCoroutine(PlayTheDialogue());
         }
-        // Walking stopDistance away cancels the scene only if its own line is on screen, and
-        // re-arms repeatable triggers.
+        // Walking stopDistance away cancels the scene (with stopAtDistance) only if its own line is
+        // on screen, and re-arms repeatable triggers for the player's next entry.
         if (alreadyDone && Mathf.Abs(Player.instance.transform.position.x - transform.position.x) >= stopDistance)
         {
-            if (DialogueController.currentLine < dialogue.Length && DialogueController.currentText == dialogue[DialogueController.currentLine].text)
+            if (stopAtDistance && DialogueController.currentLine < dialogue.Length && DialogueController.currentText == dialogue[DialogueController.currentLine].text)
             {
                 DialogueController.instance.ClearAll(true);
             }
             if (repeatable)
             {
                 alreadyDone = false;
+                triggered = false;
             }
         }
     }

@@ -394,7 +394,7 @@ using UnityEngine;
 			for (int i = 0; i < 14; i++)
 			{
 				sounds.pitch = Random.Range(1.1f, 1.6f);
-				sounds.PlayOneShot(spinSound);
+				sounds.PlayOneShot(helicopterSound);
 				yield return new WaitForSeconds(secondsWait);
 				secondsWait = Mathf.Max(secondsWait * 0.934f, 0.2f);
 			}
@@ -402,7 +402,7 @@ using UnityEngine;
 			for (int i = 0; i < 6; i++)
 			{
 				sounds.pitch = Random.Range(0.9f, 1.4f);
-				sounds.PlayOneShot(spinSound);
+				sounds.PlayOneShot(helicopterSound);
 				yield return new WaitForSeconds(secondsWait);
 				secondsWait *= 1.066f;
 			}

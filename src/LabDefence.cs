@@ -49,7 +49,7 @@ public class LabDefence : MonoBehaviour
         {
             // The interval counts from the start of the previous charge, so the 4 seconds of
             // charging and firing fall inside it.
-            if (!beamFiring && Time.time - lastBeamFire >= beamInterval)
+            if (!beamFiring && enemyScript.health > 0 && Time.time - lastBeamFire >= beamInterval)
             {
                 beamFireCo = StartCoroutine(FireBeam());
                 lastBeamFire = Time.time;

@@ -35,9 +35,9 @@ public class MelonHeadDialogue : MonoBehaviour
 
 		}
 
-		// Not an else: one big hit that passes both thresholds can run both phases in the same
-		// frame, stacking both speed-ups.
-		if (phase == 1 && UIBar.boss.CurrentValue <= secondSpeedUp)
+		// The follow script is off while a cutscene plays, so one big hit that passes both
+		// thresholds plays the second scene only after the first has ended.
+		if (phase == 1 && followScript.enabled && UIBar.boss.CurrentValue <= secondSpeedUp)
 		{
 			StartCoroutine(CutScene(secondScene));
 			rotateScript.speed *= speedUpAmt;
@@ -47,7 +47,7 @@ public class MelonHeadDialogue : MonoBehaviour
 
 		}
 
-		if (phase == 2 && UIBar.boss.CurrentValue <= 0) Destroy(this.gameObject);
+		if (phase == 2 && followScript.enabled && UIBar.boss.CurrentValue <= 0) Destroy(this.gameObject);
 
 	}
 

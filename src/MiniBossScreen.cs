@@ -354,7 +354,8 @@ public class MiniBossScreen : MonoBehaviour
             Camera.main.BroadcastMessage("GoGoGo");   
         }
 
-        // limitScrolling restores the saved limits; the left one only when cutOffLeft is off.
+        // limitScrolling and scrollingArena restore the saved limits; the left one only when
+        // cutOffLeft is off.
         if (scrollStyle != ScrollStyle.limitScrolling)
         {
             CameraController.state = returnToState;
@@ -364,15 +365,15 @@ public class MiniBossScreen : MonoBehaviour
         else
         {
             Scrolling.instance.SendMessage("SmoothReturn");
-            if (savedLimits)
+        }
+        if (savedLimits)
+        {
+            if (!cutOffLeft)
             {
-                if (!cutOffLeft)
-                {
-                    CameraController.instance.leftLimit.position = oldLeftLimit;
-                }
-                CameraController.instance.rightLimit.position = oldRightLimit;
-                savedLimits = false;
+                CameraController.instance.leftLimit.position = oldLeftLimit;
             }
+            CameraController.instance.rightLimit.position = oldRightLimit;
+            savedLimits = false;
         }
         
         Destroy(gameObject);

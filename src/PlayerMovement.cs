@@ -175,8 +175,7 @@ public class PlayerMovement : MonoBehaviour {
 
 			anim.SetBool("Riding", ridingObject != null && latchedOntoObject);
 			if (ridingObject != null) {
-				// The lock point is cached from the first mount and is never cleared in this
-				// class.
+				// The lock point is cached from the mount and cleared on dismount.
 				if (rideLockYPos == null) {
 					rideLockYPos = ridingObject.GetComponent<Mount>().lockPlayerTo;
 				}
@@ -298,13 +297,14 @@ public class PlayerMovement : MonoBehaviour {
 		bool hitWall = false;
 
 		float startTime = Time.time;
+		int raycastDir = dir;
 		// The loop ends when time runs out, when a wall is hit, or when something else clears
 		// dashing.
 		while (Time.time < startTime + dashLength && dashing) {
 			// Detaches the player from any moving parent so the dash isn't carried along.
 			transform.parent = null;
-			// Held stick direction overrides facing for both movement and wall checks.
-			int raycastDir = (ReadControls.control.x == 0) ? dir : (int) ReadControls.control.x;
+			// Held stick direction overrides facing for movement, wall checks and the exit.
+			raycastDir = (ReadControls.control.x == 0) ? dir : (int) ReadControls.control.x;
 			body.gravityScale = 0;
 			body.MovePosition(body.position + Vector2.right * dashSpeed * raycastDir * Time.deltaTime);
 			if (CheckForWall(raycastDir)) {
@@ -324,10 +324,10 @@ public class PlayerMovement : MonoBehaviour {
 		// If dashing was cleared early, the exit velocity is left alone.
 		if (dashing) {
 			if (!hitWall) {
-				body.velocity = Vector2.right * dir * topSpeed;
+				body.velocity = Vector2.right * raycastDir * topSpeed;
 			} else {
-				// Bounces back at 7 against the facing direction and up at 3.
-				body.velocity = -Vector2.right * dir * 7 + Vector2.up * 3;
+				// Bounces back at 7 against the dash direction and up at 3.
+				body.velocity = -Vector2.right * raycastDir * 7 + Vector2.up * 3;
 			}
 		}
 
@@ -373,6 +373,7 @@ public class PlayerMovement : MonoBehaviour {
 				dismounted.used = true;
 			}
 			ridingObject = null;
+			rideLockYPos = null;
 			latchedOntoObject = false;
 			if (dismounted != null && dismounted.invincibleAfterDismount) {
 				PlayerDamage damage = GetComponentInChildren<PlayerDamage>();

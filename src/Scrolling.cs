@@ -136,8 +136,8 @@ public class Scrolling : MonoBehaviour
     {
         float lerpAttempt;
 
-        // lerpAmount already includes fixedDeltaTime, so the time step is applied twice here.
-        lerpAttempt = Mathf.Lerp(current, target, lerpAmount * Time.fixedDeltaTime);
+        // lerpAmount already includes fixedDeltaTime.
+        lerpAttempt = Mathf.Lerp(current, target, lerpAmount);
 
         if (Mathf.Abs(lerpAttempt - current) > minLerp * Time.deltaTime)
         {

@@ -46,7 +46,8 @@ public class Spawner : MonoBehaviour {
     // Update is called once per frame
     void Update () {
 		// currentlyActive keeps a second coroutine from starting. Deactivating the object stops
-		// coroutines, and OnEnable clears the flag so spawning can restart.
+		// coroutines, OnEnable stops any left from before the script was disabled and clears
+		// the flag so spawning can restart.
 		if (active)
 		{
 			if (currentlyActive == false)
@@ -117,7 +118,7 @@ public class Spawner : MonoBehaviour {
                 Rigidbody2D bod = obj.GetComponent<Rigidbody2D>();
                 if (localVelocity)
                 {
-                    bod.velocity = transform.InverseTransformDirection(newVelocity);
+                    bod.velocity = transform.TransformDirection(newVelocity);
                     if (yStaysTheSame)
                     {
                         // Only x goes through the spawner's rotation; y keeps its unrotated value.
@@ -161,6 +162,7 @@ public class Spawner : MonoBehaviour {
 
     private void OnEnable()
     {
+        StopAllCoroutines();
         currentlyActive = false;
     }
 

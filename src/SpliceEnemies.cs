@@ -64,16 +64,15 @@ public class SpliceEnemies : MonoBehaviour
 
         List<int> enemyList = new List<int>();
 
-        // Builds two shuffled copies of the indices. The second shuffle starts at index 6 and
-        // spans splicedEnemies.Length, so these offsets only fit together when the array holds
-        // exactly 6 entries. numberToDefeat must not exceed the list's length.
+        // Builds two shuffled copies of the indices, each block shuffled on its own.
+        // numberToDefeat must not exceed the list's length.
         for (int j = 0; j < 2; j++)
         {
             for (int i = 0; i < splicedEnemies.Length; i++)
             {
                 enemyList.Add(i);
             }
-            for (int i = j * 6; i < (j * 6) + splicedEnemies.Length; i++)
+            for (int i = j * splicedEnemies.Length; i < (j + 1) * splicedEnemies.Length; i++)
             {
                 int temp = enemyList[i];
                 // Fisher-Yates swap inside the current block, e.g. i=2 picks any slot from 2 up to

@@ -111,8 +111,9 @@ public class Star : MonoBehaviour
             brighten = Time.time % 0.125f >= 0.0625f;
         }
 
-        // In the last half second of lifetime the star blinks every 0.1 s before being removed.
-        if (Time.time - timeCreated >= lifetime) {
+        // In the last half second of lifetime the star blinks every 0.1 s before being removed;
+        // a collected star is removed when it reaches the health bar instead.
+        if (!collected && Time.time - timeCreated >= lifetime) {
             DestroyMe();
         } else if (Time.time - timeCreated >= lifetime - 0.5f) {
             flashing = true;

@@ -129,9 +129,9 @@ public class TextMenu : MonoBehaviour
 			maxWidth = Mathf.Max(stringLength, maxWidth);
 
 			itemText.Text = "";
-			// Colour tags go on unselected items, so the selected one draws in the text's default
-			// colour.
-			if(i != currentSelection && !items[i].disabled)
+			// The selection colour tag goes on the selected item, so the others draw in the text's
+			// default colour.
+			if(i == currentSelection && !items[i].disabled)
 				itemText.Text += colourStrSelection;
 			itemText.Text += dontLocalize ? items[i].text : GetLocalizedString(localizationKey);
 

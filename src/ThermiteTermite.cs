@@ -20,7 +20,7 @@ public class ThermiteTermite : MonoBehaviour {
 		Rect area = new Rect();
 		area.size = triggerArea;
 		area.center = transform.position;
-		chasingPlayer = !chasingPlayer && area.Contains(Player.instance.transform.position);
+		chasingPlayer = area.Contains(Player.instance.transform.position);
 		patrolScript.fallOffLedges = chasingPlayer;
 		patrolScript.xSpeed = chasingPlayer ? chaseSpeed : normalSpeed;
 

@@ -108,7 +108,7 @@ public class UIBar : MonoBehaviour
         // segment.
         rightEnd.localPosition = rightEndOrigin;
 
-        segments = new SpriteRenderer[barSize + (int)ExtendedValue];
+        segments = new SpriteRenderer[barSize + Mathf.CeilToInt(ExtendedValue)];
         segments[0] = segmentObject.GetComponent<SpriteRenderer>();
         float segmentWidth = segmentObject.GetComponent<Renderer>().bounds.size.x;
         for(int i = 1; i < barSize + extendedValue; i++)

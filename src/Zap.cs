@@ -223,7 +223,7 @@ public class Zap : MonoBehaviour {
         if (gunSprite.flipY != playerSprite.flipX)
         {
             gunSprite.flipY = playerSprite.flipX;
-            transform.rotation = Quaternion.Euler(new Vector3(0,0, transform.parent.localEulerAngles.z + desiredRot));
+            transform.rotation = Quaternion.Euler(new Vector3(0,0, desiredRot));
         }
     }
 

@@ -110,8 +110,8 @@ public class DialogueTests : StageTest
 		TextMenu menu = Find<TitleMenu>().menuScript;
 		SpriteRenderer[] selected = menu.items[menu.currentSelection].transform.GetComponentsInChildren<SpriteRenderer>();
 		SpriteRenderer[] other = menu.items[menu.currentSelection + 1].transform.GetComponentsInChildren<SpriteRenderer>();
-		Assert.All(selected, g => Assert.Equal(Color.white, g.color));
-		Assert.All(other, g => Assert.Equal(menu.selectionColor, g.color));
+		Assert.All(selected, g => Assert.Equal(menu.selectionColor, g.color));
+		Assert.All(other, g => Assert.Equal(Color.white, g.color));
 		Assert.Equal("New Game".Replace(" ", "").Length, selected.Length);
 	}
 }
