@@ -52,6 +52,29 @@ public class DialogueTests : StageTest
 	}
 
 	[Fact]
+	public void ATalkerNotAskedToStopAtADistanceKeepsTalking()
+	{
+		LoadStage();
+		DialogueTrigger talker = Find<DialogueTrigger>();
+		talker.stopAtDistance = false;
+		talker.stopDistance = 0;
+		Assert.True(HoldUntil(() => DialogueController.currentText == Line("talker-1"), 120, KeyCode.RightArrow));
+		Engine.Step(30);
+		Assert.Equal(Line("talker-1"), DialogueController.currentText);
+	}
+
+	[Fact]
+	public void ARepeatableTalkerLeftBehindWaitsForThePlayerToComeBack()
+	{
+		LoadStage();
+		Find<DialogueTrigger>().repeatable = true;
+		Assert.True(HoldUntil(() => DialogueController.currentText == Line("talker-1"), 120, KeyCode.RightArrow));
+		Assert.True(HoldUntil(() => DialogueController.currentText == "", 240, KeyCode.RightArrow));
+		Assert.False(Engine.StepUntil(() => DialogueController.currentText != "", 90));
+		Assert.True(HoldUntil(() => DialogueController.currentText == Line("talker-1"), 300, KeyCode.LeftArrow));
+	}
+
+	[Fact]
 	public void TimeAttackSkipsDialogue()
 	{
 		Boot();

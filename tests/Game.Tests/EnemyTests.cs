@@ -48,6 +48,68 @@ public class EnemyTests : StageTest
 	}
 
 	[Fact]
+	public void AStarCaughtLateInItsLifeStillReachesTheBar()
+	{
+		LoadStage();
+		UIBar.health.CurrentValue = 10;
+		GameObject prefab = GameObject.Find("Walker").GetComponent<Enemy>().star;
+		Star star = Object.Instantiate(prefab, player.transform.position + Vector3.right * 2, Quaternion.identity).GetComponent<Star>();
+		star.lifetime = 0.6f;
+		Rigidbody2D body = star.GetComponent<Rigidbody2D>();
+		body.velocity = Vector2.zero;
+		body.gravityScale = 0;
+		Engine.Step(21);
+		Assert.True(HoldUntil(() => UIBar.health.CurrentValue > 10, 60, KeyCode.RightArrow));
+	}
+
+	[Fact]
+	public void ATermiteChasesSteadilyWhileThePlayerIsNear()
+	{
+		LoadStage();
+		GameObject go = Build.Object("Termite", null, -6, -6);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>();
+		PatrolLeftright patrol = go.AddComponent<PatrolLeftright>();
+		patrol.xSpeed = 1;
+		patrol.fallOffLedges = true;
+		ThermiteTermite termite = go.AddComponent<ThermiteTermite>();
+		termite.patrolScript = patrol;
+		termite.anim = go.AddComponent<Animator>();
+		termite.triggerArea = new Vector2(12, 6);
+		termite.chaseSpeed = 5;
+		for (int i = 0; i < 10; i++) {
+			Engine.Step();
+			Assert.Equal(5, patrol.xSpeed);
+			Assert.Equal(-1, patrol.dir);
+		}
+	}
+
+	[Fact]
+	public void ATurnedSpawnerSendsShotsAlongItsTurnAndKeepsItsPaceAfterBeingSwitchedOffAndOn()
+	{
+		LoadStage();
+		GameObject go = Build.Object("Turned Gun", null, -4, -2);
+		go.transform.eulerAngles = new Vector3(0, 0, 90);
+		Spawner gun = go.AddComponent<Spawner>();
+		gun.prefabsToSpawn = GameObject.Find("Shooter").GetComponent<Spawner>().prefabsToSpawn;
+		gun.initialVelocity = new Vector2(6, 0);
+		gun.localVelocity = true;
+		gun.timeBetweenSpawns = 0.25f;
+		int spawned = 0;
+		gun.onSpawn = Build.Event(() => spawned++);
+		gun.active = true;
+		Assert.True(Engine.StepUntil(() => spawned == 1, 60));
+		Rigidbody2D shot = Object.FindObjectsOfType<EnemyBullet>().First(b => b.name == "Enemy Shot(Clone)" && b.transform.position.x == -4).GetComponent<Rigidbody2D>();
+		Assert.Equal(0, shot.velocity.x, 3);
+		Assert.Equal(6, shot.velocity.y, 3);
+		gun.enabled = false;
+		Engine.Step();
+		gun.enabled = true;
+		Engine.Step(60);
+		Assert.InRange(spawned, 3, 5);
+	}
+
+	[Fact]
 	public void ABossScreenLocksTheCameraAndItsBossDiesInPooledExplosionsThenTheStageClears()
 	{
 		LoadStage();
@@ -71,6 +133,23 @@ public class EnemyTests : StageTest
 		Assert.True(Engine.StepUntil(() => screen == null, 300));
 		Assert.Contains(new Vector3(64, 0, 0), CheckPoint.passedBattles);
 		Assert.Equal(CameraController.CameraState.scrolling, CameraController.state);
+	}
+
+	[Fact]
+	public void AClearedScrollingArenaGivesTheCameraBackItsLimits()
+	{
+		LoadStage();
+		GameObject go = Build.Object("Arena", null, 2, 0);
+		MiniBossScreen arena = go.AddComponent<MiniBossScreen>();
+		arena.scrollStyle = MiniBossScreen.ScrollStyle.scrollingArena;
+		arena.arenaLeftEdge = Build.Object("Arena Left", go.transform, -6, 0).transform;
+		arena.arenaRightEdge = Build.Object("Arena Right", go.transform, 20, 0).transform;
+		arena.ignoreOtherEnemies = true;
+		arena.returnToState = CameraController.CameraState.scrolling;
+		Transform right = CameraController.instance.rightLimit;
+		Assert.True(HoldUntil(() => right.position.x == 22, 120, KeyCode.RightArrow));
+		Assert.True(Engine.StepUntil(() => arena == null, 300));
+		Assert.Equal(128, right.position.x);
 	}
 
 	[Fact]

@@ -59,6 +59,24 @@ public class StageTests : StageTest
 	}
 
 	[Fact]
+	public void ADashAgainstTheFrozenAimLeavesInTheDashDirection()
+	{
+		LoadStage();
+		ReadControls.instance.characterActions.LeftTrigger.ListenForBinding();
+		Press(1, KeyCode.Q);
+		Input.SetKey(KeyCode.Q, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Input.SetKey(KeyCode.LeftShift, true);
+		Engine.Step();
+		Assert.True(movement.dashing);
+		Engine.Step(16);
+		Input.ReleaseAll();
+		Assert.Equal(1, movement.dir);
+		Assert.True(player.body.velocity.x < 0, "left the dash at " + player.body.velocity.x);
+	}
+
+	[Fact]
 	public void PickupsChangeTheGunFlashAndArmourTheSwapButtonSwaps()
 	{
 		LoadStage();
@@ -115,20 +133,45 @@ public class StageTests : StageTest
 	}
 
 	[Fact]
-	public void TheHopperIsRiddenAndLeftAtTheDismountTrigger()
+	public void TheHopperIsRiddenAndLeftAtTheDismountTriggerThenTheNextIsRiddenWhereItStands()
 	{
 		LoadStage();
+		GameObject first = GameObject.Find("Space Hopper");
+		GameObject next = Object.Instantiate(first, new Vector3(42, -5, 0), Quaternion.identity);
 		RunTo(22.5f);
+		JumpOnto(first);
+		Assert.True(HoldUntil(() => movement.ridingObject == null, 600, KeyCode.RightArrow));
+		Assert.True(player.transform.position.x > 36);
+		Assert.True(first.GetComponent<Mount>().used);
+		RunTo(40.5f);
+		JumpOnto(next);
+		Assert.InRange(player.transform.position.x, 40, 44);
+	}
+
+	void JumpOnto(GameObject hopper)
+	{
 		for (int i = 0; i < 5 && !movement.latchedOntoObject; i++) {
 			Engine.StepUntil(() => player.GetComponent<Flap>().grounded, 120);
 			Press(1, KeyCode.X);
 			Engine.StepUntil(() => movement.latchedOntoObject, 90);
 		}
 		Assert.True(movement.latchedOntoObject);
-		Assert.Equal("Space Hopper", movement.ridingObject.name);
-		Assert.True(HoldUntil(() => movement.ridingObject == null, 600, KeyCode.RightArrow));
-		Assert.True(player.transform.position.x > 36);
-		Assert.True(Find<Mount>().used);
+		Assert.Equal(hopper, movement.ridingObject);
+	}
+
+	[Fact]
+	public void CurvedObjectsBendAwayFromTheirLineWhereverItLies()
+	{
+		LoadStage();
+		CurveObjects curve = Build.Object("Curve").AddComponent<CurveObjects>();
+		curve.startPoint = Build.Object("Start", null, 0, 5).transform;
+		curve.endPoint = Build.Object("End", null, 10, 5).transform;
+		curve.objects = new[] { Build.Object("A").transform, Build.Object("B").transform, Build.Object("C").transform };
+		curve.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
+		curve.curveAmount = 2;
+		Engine.Step();
+		Assert.Equal(new Vector3(5, 7, 0), curve.objects[1].position);
+		Assert.Equal(new Vector3(10, 5, 0), curve.objects[2].position);
 	}
 
 	[Fact]
