@@ -8,7 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Each test boots the game as the example does, from an empty world and its own PlayerPrefs file;
-/// the game's statics that outlive a scene are put back first, as a new run would have them.
+/// the game's statics that outlive a scene (and the random numbers) are put back first, as a new run
+/// would have them.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -26,6 +27,7 @@ public abstract class GameTest : IDisposable
 		Difficulty.difficultyLevel = 2;
 		Difficulty.DifficultyScale = 1;
 		ShiggDialogue.sceneToPlay = 1;
+		UnityEngine.Random.InitState(0);
 		Scenes.Register();
 	}
 
