@@ -522,7 +522,7 @@ public static partial class Scenes
 		talk.stopDistance = 10;
 	}
 
-	static DialogueController.Dialogue Line(string key, Transform speaker)
+	public static DialogueController.Dialogue Line(string key, Transform speaker)
 	{
 		return new DialogueController.Dialogue { localizationKey = key, sourceCharacter = speaker, voiceClip = Clip("voice", 1), text = LocalizedText.strings[key] };
 	}

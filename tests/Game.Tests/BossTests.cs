@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>Bosses built into the stage: the blind boss, the melon head and the splicing machine.</summary>
 public class BossTests : StageTest
 {
-	static DialogueController.Dialogue Line(string key)
-	{
-		return new DialogueController.Dialogue { localizationKey = key, voiceClip = Build.Clip("voice", 0.2f), text = LocalizedText.strings[key] };
-	}
-
 	static Banzeye Banzeye(float x)
 	{
 		Banzeye boss = null;
@@ -31,7 +26,7 @@ public class BossTests : StageTest
 			boss.stepSpeed = 0.4f;
 			boss.stepHeight = 0.5f;
 			boss.stepCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
-			boss.owThatHurt = boss.aPonchoMaybe = Line("talker-1");
+			boss.owThatHurt = boss.aPonchoMaybe = Scenes.Line("talker-1", null);
 			boss.maskOffSounds = boss.maskOnSounds = new[] { Build.Clip("mask", 0.2f) };
 			boss.head = Build.Object("Head", go.transform, 0, 1).transform;
 			boss.mask = Build.Object("Mask", boss.head);
@@ -96,8 +91,8 @@ public class BossTests : StageTest
 		melon.speedUpAtHealth = 15;
 		melon.secondSpeedUp = 10;
 		melon.speedUpAmt = 1.5f;
-		melon.firstScene = new[] { Line("talker-1") };
-		melon.secondScene = new[] { Line("talker-2") };
+		melon.firstScene = new[] { Scenes.Line("talker-1", null) };
+		melon.secondScene = new[] { Scenes.Line("talker-2", null) };
 		Engine.Step(10);
 
 		UIBar.boss.CurrentValue = 5;
