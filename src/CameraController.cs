@@ -69,7 +69,7 @@ public class CameraController : MonoBehaviour
             transform.position = newCamPos;
             softLeftLimit = transform.position.x - cameraSize.x / 2f;
             
-            var reverseMask = FindObjectsOfType<Enemy>();
+            var enemies = FindObjectsOfType<Enemy>();
             GetCameraBounds();
             var safe = cameraBounds;
             // Enemies within 7 units of the view on each side are removed so the player does not
@@ -77,11 +77,11 @@ public class CameraController : MonoBehaviour
             safe.size += Vector2.one * 14f;
             safe.center = cameraBounds.center;
 
-            foreach (var maskMan in reverseMask)
+            foreach (var enemy in enemies)
             {
-                if (safe.Contains(maskMan.transform.position))
+                if (safe.Contains(enemy.transform.position))
                 {
-                    Destroy(maskMan.gameObject);
+                    Destroy(enemy.gameObject);
                 }
             }
         }

@@ -34,23 +34,23 @@ public class ControlConfig : MonoBehaviour {
 			menu.items[i].action.AddListener(ChangeBinding);
 		}
 		
-		int cycle = controlObject.characterActions.Actions.Count;
-		menu.items[cycle].text = LocalizedText.strings["controls-restoredefaults"];
-		menu.items[cycle].options = new TextMenu.Option[0];
-		menu.items[cycle].action = new UnityEngine.Events.UnityEvent();
-		menu.items[cycle].action.AddListener(ResetDefaults);
-		cycle++;
+		int itemIndex = controlObject.characterActions.Actions.Count;
+		menu.items[itemIndex].text = LocalizedText.strings["controls-restoredefaults"];
+		menu.items[itemIndex].options = new TextMenu.Option[0];
+		menu.items[itemIndex].action = new UnityEngine.Events.UnityEvent();
+		menu.items[itemIndex].action.AddListener(ResetDefaults);
+		itemIndex++;
 
-		menu.items[cycle].text = LocalizedText.strings["controls-cancelchanges"];
-		menu.items[cycle].options = new TextMenu.Option[0];
-		menu.items[cycle].action = new UnityEngine.Events.UnityEvent();
-		menu.items[cycle].action.AddListener(CancelChanges);
-		cycle++;
+		menu.items[itemIndex].text = LocalizedText.strings["controls-cancelchanges"];
+		menu.items[itemIndex].options = new TextMenu.Option[0];
+		menu.items[itemIndex].action = new UnityEngine.Events.UnityEvent();
+		menu.items[itemIndex].action.AddListener(CancelChanges);
+		itemIndex++;
 
-		menu.items[cycle].text = LocalizedText.strings["controls-saveandreturntotitle"];
-		menu.items[cycle].options = new TextMenu.Option[0];
-		menu.items[cycle].action = new UnityEngine.Events.UnityEvent();
-		menu.items[cycle].action.AddListener(QuitToTitle);
+		menu.items[itemIndex].text = LocalizedText.strings["controls-saveandreturntotitle"];
+		menu.items[itemIndex].options = new TextMenu.Option[0];
+		menu.items[itemIndex].action = new UnityEngine.Events.UnityEvent();
+		menu.items[itemIndex].action.AddListener(QuitToTitle);
 
 		menu.BuildMenu();
 	}

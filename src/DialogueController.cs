@@ -184,9 +184,9 @@ public class DialogueController : MonoBehaviour
         {
             int extraLines = dialogueText.numberOfLines - dialogueText.maxLines;
 
-            float deformWidth = 0.125f;
+            float stretchPerLine = 0.125f;
             Vector3 sc = textBox.transform.localScale;
-            sc.y = 1 + (extraLines * deformWidth);
+            sc.y = 1 + (extraLines * stretchPerLine);
             textBox.transform.localScale = sc;
 
             // The 0.0625 factor converts to world units at 16 pixels per unit; the text shifts up

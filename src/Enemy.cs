@@ -183,20 +183,20 @@ public class Enemy : MonoBehaviour {
 		void DropItems () {
 			// The value rises as bar health plus armour falls. Full health and no armour gives 1,
 			// empty with no armour gives 2.
-			float healthPercentage = 2f - ( (UIBar.health.CurrentValue/UIBar.health.barSize) + damageScript.armor/100f );
+			float lowHealthFactor = 2f - ( (UIBar.health.CurrentValue/UIBar.health.barSize) + damageScript.armor/100f );
 
-			int lowAmmoStars = 0;
+			int lowHealthStars = 0;
 			if ( maxDropStars <= 20 ) {
 				// This low-health bonus applies only for maxDropStars up to 20. Random.Range on
 				// ints excludes the upper bound, and the result is halved and scaled by
 				// difficulty.
-				lowAmmoStars = Mathf.CeilToInt(Random.Range(Mathf.CeilToInt(maxDropStars*healthPercentage *0.25f), Mathf.CeilToInt(maxDropStars*healthPercentage))*0.5f);
-				lowAmmoStars = (int)(lowAmmoStars*Difficulty.DifficultyScale);
+				lowHealthStars = Mathf.CeilToInt(Random.Range(Mathf.CeilToInt(maxDropStars*lowHealthFactor *0.25f), Mathf.CeilToInt(maxDropStars*lowHealthFactor))*0.5f);
+				lowHealthStars = (int)(lowHealthStars*Difficulty.DifficultyScale);
 			}
 
 			
 			// Adds a base of minDropStars up to maxDropStars inclusive.
-			int stars = Random.Range(minDropStars,Mathf.CeilToInt(maxDropStars+1))+lowAmmoStars;
+			int stars = Random.Range(minDropStars,Mathf.CeilToInt(maxDropStars+1))+lowHealthStars;
 			
 			if ( stars > 0 ) {
 				for ( int i = 0; i < stars; i++ ) {
@@ -236,9 +236,9 @@ public class Enemy : MonoBehaviour {
 
 				// Shots travelling up-left or down-right are turned by -120 degrees and others by
 				// +120, deflecting them away.
-				float coolZ = Mathf.Repeat(coll.transform.eulerAngles.z, 360);
+				float bulletAngle = Mathf.Repeat(coll.transform.eulerAngles.z, 360);
 
-				if ( coolZ > 90 && coolZ <= 180 || coolZ >= 270 && coolZ < 360 ) {
+				if ( bulletAngle > 90 && bulletAngle <= 180 || bulletAngle >= 270 && bulletAngle < 360 ) {
 					angle = -120;
 				} else { 
 					angle = 120;
@@ -250,8 +250,8 @@ public class Enemy : MonoBehaviour {
 				coll.transform.position += coll.transform.right*1.25f;
 
 				Rigidbody2D body = coll.GetComponent<Rigidbody2D>();
-				float velocity = body.velocity.magnitude;
-				body.velocity = coll.transform.right*velocity;
+				float speed = body.velocity.magnitude;
+				body.velocity = coll.transform.right*speed;
 
 				coll.GetComponent<Collider2D>().enabled = false;
 				

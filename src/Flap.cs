@@ -96,11 +96,11 @@ public class Flap : MonoBehaviour
             }
 
             //Stamina stuff
-            bool stam = UIBar.stamina.CurrentValue <= 0;
+            bool outOfStamina = UIBar.stamina.CurrentValue <= 0;
             anim.SetBool("Tired", tired);
             ParticleSystem.EmissionModule mod = sweatParticles.emission;
-            mod.enabled = stam;
-            if (stam && !tired)
+            mod.enabled = outOfStamina;
+            if (outOfStamina && !tired)
             {
                 grunts.Yell(grunts.tired);
                 tired = true;
@@ -348,12 +348,12 @@ public class Flap : MonoBehaviour
 
             if(movementScript.ridingObject != null)
             {
-                Rigidbody2D body = movementScript.ridingObject.GetComponent<Rigidbody2D>();
-                if(body != null)
+                Rigidbody2D riddenBody = movementScript.ridingObject.GetComponent<Rigidbody2D>();
+                if(riddenBody != null)
                 {
                     // When riding, a bump sends the ridden body downward at half its vertical
                     // speed.
-                    body.velocity = new Vector2(body.velocity.x, -Mathf.Abs(body.velocity.y) * 0.5f);
+                    riddenBody.velocity = new Vector2(riddenBody.velocity.x, -Mathf.Abs(riddenBody.velocity.y) * 0.5f);
                 }
             }
         }

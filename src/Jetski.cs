@@ -97,8 +97,8 @@ public class Jetski : MonoBehaviour
         parPos.x = transform.position.x -1.326f;
         particles.transform.position = parPos;
 
-        ParticleSystem.EmissionModule emissi = particles.emission;
-        emissi.enabled = grounded && mountScript.fullyMounted;
+        ParticleSystem.EmissionModule emission = particles.emission;
+        emission.enabled = grounded && mountScript.fullyMounted;
 
 
         // Near includes floorOffset and bobbingOffset twice over, giving a looser band for jump

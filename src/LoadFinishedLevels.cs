@@ -66,9 +66,9 @@ public class LoadFinishedLevels : MonoBehaviour {
 
                 if(!GameControl.timeAttack && !GameControl.frenzyMode) {
                     // Diff values of 3 and up each add one § mark; 4 gives two marks.
-                    int diffSawm = PlayerPrefs.GetInt("Diff" + (i + 1).ToString(), 0) - 2;
-                    if(diffSawm > 0) {
-                        for(int j = 0; j < diffSawm; j++) {
+                    int difficultyMarks = PlayerPrefs.GetInt("Diff" + (i + 1).ToString(), 0) - 2;
+                    if(difficultyMarks > 0) {
+                        for(int j = 0; j < difficultyMarks; j++) {
                             stext.Text += "§";
                         }
                     }

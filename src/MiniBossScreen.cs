@@ -61,11 +61,11 @@ public class MiniBossScreen : MonoBehaviour
     private void Awake()
     {
         // Objects to activate stay hidden until the camera has centred or the fight starts.
-        foreach (var doNotWant in activateObjects)
+        foreach (var activateObject in activateObjects)
         {
-            if (doNotWant != null)
+            if (activateObject != null)
             {
-                doNotWant.SetActive(false);
+                activateObject.SetActive(false);
             }
         }
     }

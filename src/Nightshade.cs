@@ -134,8 +134,8 @@ public class Nightshade : MonoBehaviour
         yield return new WaitForSeconds(.25f);
 
         Vector3 currentAngle = hand.eulerAngles;
-        Vector3 lheadTarget = targetPos - hand.position;
-        float angle = Mathf.Atan2(lheadTarget.y, lheadTarget.x) * Mathf.Rad2Deg;
+        Vector3 handToTarget = targetPos - hand.position;
+        float angle = Mathf.Atan2(handToTarget.y, handToTarget.x) * Mathf.Rad2Deg;
         // The hand sprite points along local down, so 90° is added to the aim angle and the result
         // is wrapped into 0..360.
         angle = Mathf.Repeat(angle + 90f, 360f);
@@ -156,8 +156,8 @@ public class Nightshade : MonoBehaviour
         {
             
             hand.localPosition = Vector3.MoveTowards(hand.localPosition, windUpPos, handAttackSpeed * .125f * Time.deltaTime);
-            lheadTarget = targetPos - hand.position;
-            angle = Mathf.Atan2(lheadTarget.y, lheadTarget.x) * Mathf.Rad2Deg;
+            handToTarget = targetPos - hand.position;
+            angle = Mathf.Atan2(handToTarget.y, handToTarget.x) * Mathf.Rad2Deg;
             angle = Mathf.Repeat(angle + 90f, 360f);
             currentAngle.z = angle;
             hand.eulerAngles = currentAngle;

@@ -42,7 +42,7 @@ public class PlayerMovement : MonoBehaviour {
 	private AudioSource sounds;
 	public GameObject ridingObject;
 	public bool latchedOntoObject;
-	private Transform rideLockYPos;
+	private Transform rideLockPoint;
 	public bool shmupMode;
 	public bool hangGliding;
 	public GameObject spaceHopperCollider;
@@ -176,8 +176,8 @@ public class PlayerMovement : MonoBehaviour {
 			anim.SetBool("Riding", ridingObject != null && latchedOntoObject);
 			if (ridingObject != null) {
 				// The lock point is cached from the mount and cleared on dismount.
-				if (rideLockYPos == null) {
-					rideLockYPos = ridingObject.GetComponent<Mount>().lockPlayerTo;
+				if (rideLockPoint == null) {
+					rideLockPoint = ridingObject.GetComponent<Mount>().lockPlayerTo;
 				}
 				Vector3 riderOffset = Vector3.up * 1.25f;
 				// Once latched, the mount follows the player's x and the player is pinned above
@@ -188,15 +188,15 @@ public class PlayerMovement : MonoBehaviour {
 					rideTransPos.x = transform.position.x;
 					rideTransform.position = rideTransPos;
 					Vector3 newPos = transform.position;
-					newPos.y = rideLockYPos.position.y + riderOffset.y;
+					newPos.y = rideLockPoint.position.y + riderOffset.y;
 					transform.position = newPos;
 					body.gravityScale = 0;
 					return;
 				}
 				// Pulls the player toward the seat at 50 units/s and latches within 0.125.
-				transform.position = Vector3.MoveTowards(transform.position, rideLockYPos.position + riderOffset, 50 * Time.deltaTime);
+				transform.position = Vector3.MoveTowards(transform.position, rideLockPoint.position + riderOffset, 50 * Time.deltaTime);
 				body.gravityScale = 0;
-				if (Mathf.Abs(Vector3.Distance(transform.position, rideLockYPos.position + riderOffset)) <= 0.125f) {
+				if (Mathf.Abs(Vector3.Distance(transform.position, rideLockPoint.position + riderOffset)) <= 0.125f) {
 					latchedOntoObject = true;
 				}
 				return;
@@ -297,17 +297,17 @@ public class PlayerMovement : MonoBehaviour {
 		bool hitWall = false;
 
 		float startTime = Time.time;
-		int raycastDir = dir;
+		int dashDir = dir;
 		// The loop ends when time runs out, when a wall is hit, or when something else clears
 		// dashing.
 		while (Time.time < startTime + dashLength && dashing) {
 			// Detaches the player from any moving parent so the dash isn't carried along.
 			transform.parent = null;
 			// Held stick direction overrides facing for movement, wall checks and the exit.
-			raycastDir = (ReadControls.control.x == 0) ? dir : (int) ReadControls.control.x;
+			dashDir = (ReadControls.control.x == 0) ? dir : (int) ReadControls.control.x;
 			body.gravityScale = 0;
-			body.MovePosition(body.position + Vector2.right * dashSpeed * raycastDir * Time.deltaTime);
-			if (CheckForWall(raycastDir)) {
+			body.MovePosition(body.position + Vector2.right * dashSpeed * dashDir * Time.deltaTime);
+			if (CheckForWall(dashDir)) {
 				hitWall = true;
 				// Hitting a wall ends the dash's invincibility at once.
 				damage.invincible = 0;
@@ -324,10 +324,10 @@ public class PlayerMovement : MonoBehaviour {
 		// If dashing was cleared early, the exit velocity is left alone.
 		if (dashing) {
 			if (!hitWall) {
-				body.velocity = Vector2.right * raycastDir * topSpeed;
+				body.velocity = Vector2.right * dashDir * topSpeed;
 			} else {
 				// Bounces back at 7 against the dash direction and up at 3.
-				body.velocity = -Vector2.right * raycastDir * 7 + Vector2.up * 3;
+				body.velocity = -Vector2.right * dashDir * 7 + Vector2.up * 3;
 			}
 		}
 
@@ -373,7 +373,7 @@ public class PlayerMovement : MonoBehaviour {
 				dismounted.used = true;
 			}
 			ridingObject = null;
-			rideLockYPos = null;
+			rideLockPoint = null;
 			latchedOntoObject = false;
 			if (dismounted != null && dismounted.invincibleAfterDismount) {
 				PlayerDamage damage = GetComponentInChildren<PlayerDamage>();

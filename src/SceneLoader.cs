@@ -88,13 +88,13 @@ public class SceneLoader : MonoBehaviour
 		// reports progress 0.9 while it waits.
 		loadingScene.allowSceneActivation = false;
 
-		float timeTakenToLoad = Time.realtimeSinceStartup;
+		float loadStartTime = Time.realtimeSinceStartup;
 
 		while(loadingScene.progress < 0.9f)
 		{
 			// The loading indicator appears only if loading takes longer than one real-time
 			// second.
-			if(!loading.activeSelf && Time.realtimeSinceStartup > timeTakenToLoad + 1)
+			if(!loading.activeSelf && Time.realtimeSinceStartup > loadStartTime + 1)
 			{
 				loading.SetActive(true);
 			}

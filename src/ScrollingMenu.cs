@@ -25,8 +25,8 @@ public class ScrollingMenu : MonoBehaviour
         }
         Vector3 pos = transform.position;
         float cY = cursor.position.y;
-        float playerY = Mathf.Clamp(pos.y, cY - deadZone, cY + deadZone);
-        pos.y = Mathf.MoveTowards(pos.y, playerY, sp * Time.deltaTime);
+        float targetY = Mathf.Clamp(pos.y, cY - deadZone, cY + deadZone);
+        pos.y = Mathf.MoveTowards(pos.y, targetY, sp * Time.deltaTime);
         transform.position = pos;
     }
 }

@@ -42,21 +42,21 @@ public class SoundVolume : MonoBehaviour
     public static void SetSoundVol (int volume)
     {
         // Both sound groups get the same level. At 50%, Lerp(-80, -8.3625, .75) is about -26.3 dB.
-        instance.SetVolume("SoundVol", Mathf.Lerp(-80f, soundMax, soundsLike(volume)));
-        instance.SetVolume("Sound2Vol", Mathf.Lerp(-80f, soundMax, soundsLike(volume)));
+        instance.SetVolume("SoundVol", Mathf.Lerp(-80f, soundMax, PercentToLerpFactor(volume)));
+        instance.SetVolume("Sound2Vol", Mathf.Lerp(-80f, soundMax, PercentToLerpFactor(volume)));
         PlayerPrefs.SetInt("SoundVol", volume);
     }
 
     public static void SetMusicVol (int volume)
     {
-        instance.SetVolume("MusicVol", Mathf.Lerp(-80f, musicMax, soundsLike(volume)));
+        instance.SetVolume("MusicVol", Mathf.Lerp(-80f, musicMax, PercentToLerpFactor(volume)));
         PlayerPrefs.SetInt("MusicVol", volume);
     }
 
     public static void SetDialogueVol (int volume)
     {
-        instance.SetVolume("DialogueVol", Mathf.Lerp(-80f, dialogueMax, soundsLike(volume)));
-        instance.SetVolume("RadioVol", Mathf.Lerp(-80f, dialogueMax, soundsLike(volume)));
+        instance.SetVolume("DialogueVol", Mathf.Lerp(-80f, dialogueMax, PercentToLerpFactor(volume)));
+        instance.SetVolume("RadioVol", Mathf.Lerp(-80f, dialogueMax, PercentToLerpFactor(volume)));
         PlayerPrefs.SetInt("DialogueVol", volume);
     }
 
@@ -64,7 +64,7 @@ public class SoundVolume : MonoBehaviour
     /// Maps percent to a lerp factor: 0 gives 0 (-80 dB, silent), 50 gives 0.75, 100 gives 1. Any
     /// nonzero volume starts halfway up the dB range.
     /// </summary>
-    static float soundsLike (float percent)
+    static float PercentToLerpFactor (float percent)
     {
         percent /= 100f;
         float result = .5f;

@@ -35,7 +35,7 @@ public class TRexRide : MonoBehaviour {
     float timeMovingForward;
     bool playedVoiceClip;
     public AudioClip woohoo2;
-    bool playedClip2;
+    bool playedVoiceClip2;
 
     // Start is called before the first frame update
     void Start() {
@@ -127,10 +127,10 @@ public class TRexRide : MonoBehaviour {
                     playedVoiceClip = true;
                 }
 
-                if (!playedClip2 && timeMovingForward >= 10) {
+                if (!playedVoiceClip2 && timeMovingForward >= 10) {
 
                     sounds2.PlayOneShot(woohoo2);
-                    playedClip2 = true;
+                    playedVoiceClip2 = true;
                 }
             } else if (Vector2.Distance(mountPos.position, playerBody.position) <= mountDistance &&
                 playerBody.position.y >= mountPos.position.y && playerBody.velocity.y <= 0) {

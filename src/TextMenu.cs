@@ -84,7 +84,7 @@ public class TextMenu : MonoBehaviour
 		Debug.Log("Color Strings: " + colourStrSelection + ", " + colourStrOptions);
 
 		//Clean all texts out
-		int it = 0;
+		int builtCount = 0;
 
 		for(int i = 0; i < items.Length; i++)
 		{
@@ -102,11 +102,11 @@ public class TextMenu : MonoBehaviour
 				itemText.transform.position = transform.position;
 				
 				if(!horizontalMenu)
-					itemText.transform.position -= Vector3.up * lineHeight * it;
+					itemText.transform.position -= Vector3.up * lineHeight * builtCount;
 				else
-					itemText.transform.position += Vector3.right * itemWidth * it;
+					itemText.transform.position += Vector3.right * itemWidth * builtCount;
 				
-				it++;
+				builtCount++;
 				// maxItem is the highest built index and bounds the selection.
 				maxItem = Mathf.Max(maxItem, i);
 			}
@@ -308,13 +308,13 @@ public class TextMenu : MonoBehaviour
 		}
 
 		MenuItem[] validItems = new MenuItem[validCount];
-		int it = 0;
+		int validIndex = 0;
 		for(int i = 0; i < items.Length; i++)
 		{
 			if(!items[i].disabled)
 			{
-				validItems[it] = items[i];
-				it++;
+				validItems[validIndex] = items[i];
+				validIndex++;
 			}
 		}
 

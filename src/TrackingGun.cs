@@ -14,20 +14,20 @@ public class TrackingGun : MonoBehaviour {
 
 	void LateUpdate () {
 		// This vector points from the player to the gun's offset point.
-		Vector2 angle = (Vector2)transform.position+offset - (Vector2)Player.instance.transform.position;
-		angle.Normalize();
-		RotateGun(angle);
+		Vector2 direction = (Vector2)transform.position+offset - (Vector2)Player.instance.transform.position;
+		direction.Normalize();
+		RotateGun(direction);
 	}
 
-	void RotateGun(Vector2 angle) {
+	void RotateGun(Vector2 direction) {
 		if (flipRotation) {
 			// Taking the absolute value of x keeps the angle within -90..90, so the gun never
 			// turns upside down.
-			angle.x = Mathf.Abs(angle.x);
+			direction.x = Mathf.Abs(direction.x);
 		}
-		float zAngle = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(angle.y,angle.x)*Mathf.Rad2Deg;
-		float desiredZAngle = Mathf.MoveTowardsAngle(transform.eulerAngles.z,zAngle,rotateSpeed*Time.deltaTime);
+		float desiredZAngle = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(direction.y,direction.x)*Mathf.Rad2Deg;
+		float currentZAngle = Mathf.MoveTowardsAngle(transform.eulerAngles.z,desiredZAngle,rotateSpeed*Time.deltaTime);
 		// It keeps the parent's Y flip so the gun mirrors with its owner.
-		transform.rotation = Quaternion.Euler(new Vector3(0,transform.parent.eulerAngles.y,desiredZAngle));
+		transform.rotation = Quaternion.Euler(new Vector3(0,transform.parent.eulerAngles.y,currentZAngle));
 	}
 }

@@ -48,9 +48,9 @@ public class Votsit : MonoBehaviour
 
         anim.SetBool("Flying", true);
 
-        Vector3 newPos = transform.position;
+        Vector3 startPos = transform.position;
         // Rises at one unit per second, so about 1.5 seconds before the attack scripts turn on.
-        while(transform.position.y < newPos.y + 1.5f)
+        while(transform.position.y < startPos.y + 1.5f)
         {
             transform.position += Vector3.up * Time.deltaTime;
             yield return null;

@@ -66,10 +66,10 @@ public class WeaponSwitcher : MonoBehaviour {
             // exactly. Flipping y turns an offset of (1,1) into (1,-1).
             Vector2 moveDir = (wpn1Pos - wpn2Pos);
             moveDir.y = -moveDir.y;
-            float project = Mathf.Sin(Mathf.PI * progress);
+            float arcFactor = Mathf.Sin(Mathf.PI * progress);
 
-            wpn1.localPosition -= (Vector3)moveDir * project * arcAmount;
-            wpn2.localPosition += (Vector3)moveDir * project * arcAmount;
+            wpn1.localPosition -= (Vector3)moveDir * arcFactor * arcAmount;
+            wpn2.localPosition += (Vector3)moveDir * arcFactor * arcAmount;
 
             yield return null;
         }

@@ -204,16 +204,16 @@ public class Zap : MonoBehaviour {
         }
     }
 
-    void RotateGun(Vector2 angle)
+    void RotateGun(Vector2 direction)
     {
         // With no input, a flipped player aims left. Otherwise Atan2(0,0) gives 0, which aims
         // right.
-        if (playerSprite.flipX && angle == Vector2.zero)
+        if (playerSprite.flipX && direction == Vector2.zero)
         {
-            angle = -Vector2.right;
+            direction = -Vector2.right;
         }
 
-        float desiredRot = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(angle.y, angle.x) * Mathf.Rad2Deg;
+        float desiredRot = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         float currentRot = Mathf.MoveTowardsAngle(transform.eulerAngles.z, desiredRot, rotateSpeed * Time.deltaTime);
 
         transform.rotation = Quaternion.Euler(new Vector3(0,0, currentRot));
