@@ -50,8 +50,7 @@ public class Bullet : MonoBehaviour
         }
         if (!PlayerMovement.instance.shmupMode) {
             //Destroy if offscreen
-            var bounds = camController.cameraBounds;
-            if (!bounds.Contains(transform.position)) {
+            if (!camController.cameraBounds.Contains(transform.position)) {
                 piercing = false;
                 DestroyBullet(); //Destroy if offscreen
             }

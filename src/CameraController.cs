@@ -63,8 +63,7 @@ public class CameraController : MonoBehaviour
         // everything behind it.
         if (CheckPoint.savedData.startPoint.HasValue)
         {
-            var newCamPos = transform.position;
-            newCamPos = Player.instance.transform.position;
+            var newCamPos = Player.instance.transform.position;
             newCamPos.z = transform.position.z;
             transform.position = newCamPos;
             softLeftLimit = transform.position.x - cameraSize.x / 2f;

@@ -188,7 +188,7 @@ public class ChasePlayer : MonoBehaviour {
 			// The probe ray is cast ahead of the enemy in its facing direction; if it finds no
 			// ground, the current x becomes a wall.
 			if ( dontFall ) {
-				Vector2 rayOrigin = (Vector2)transform.position;
+				Vector2 rayOrigin = transform.position;
 				rayOrigin.x += rayOriginX*dir;
 
 				RaycastHit2D hit = Physics2D.Raycast(rayOrigin, -Vector2.up, raycastLength, groundLayer);
@@ -227,7 +227,7 @@ public class ChasePlayer : MonoBehaviour {
 		/// either hit counts as grounded.
 		/// </summary>
 		bool IsGrounded() {
-			Vector2 boxCenter = (Vector2)hitbox.bounds.center;
+			Vector2 boxCenter = hitbox.bounds.center;
 			boxCenter.y = hitbox.bounds.min.y;
 			boxCenter.x -= hitbox.bounds.size.x/2f*dir;
 

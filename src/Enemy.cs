@@ -91,7 +91,7 @@ public class Enemy : MonoBehaviour {
 				normal = renderers[0].sharedMaterial;
 				
 				
-				invert = Instantiate(normal) as Material;
+				invert = Instantiate(normal);
 				invert.shader = Shader.Find("Custom/SpriteThreshold");
 			}
 
@@ -151,7 +151,7 @@ public class Enemy : MonoBehaviour {
 		}
 
 		public void KillEnemy(bool noSound = false) {
-			GameObject boom = Instantiate (explosionPrefab, transform.position + (Vector3)explosionOffset, Quaternion.identity) as GameObject;
+			GameObject boom = Instantiate (explosionPrefab, transform.position + (Vector3)explosionOffset, Quaternion.identity);
 
             if ( noSound ) {
                 boom.GetComponent<AudioSource>().volume = 0;
@@ -196,7 +196,7 @@ public class Enemy : MonoBehaviour {
 
 			
 			// Adds a base of minDropStars up to maxDropStars inclusive.
-			int stars = Random.Range(minDropStars,Mathf.CeilToInt(maxDropStars+1))+lowHealthStars;
+			int stars = Random.Range(minDropStars,maxDropStars+1)+lowHealthStars;
 			
 			if ( stars > 0 ) {
 				for ( int i = 0; i < stars; i++ ) {

@@ -137,8 +137,7 @@ public class Flap : MonoBehaviour
         {
             // Caps upward velocity at zero above the play area while still allowing downward
             // motion.
-            float velo = Mathf.Min(body.velocity.y, Mathf.Min(body.velocity.y, 0));
-            body.velocity = new Vector2(body.velocity.x, velo);
+            body.velocity = new Vector2(body.velocity.x, Mathf.Min(body.velocity.y, 0));
         }
     }
 

@@ -27,7 +27,7 @@ public class Flurff : MonoBehaviour {
 	void Update () {
 		// Aggro needs the player close and this object inside the camera bounds. Nothing here
 		// clears it again.
-		if (Vector2.Distance((Vector2)transform.position,(Vector2)Player.instance.transform.position) <= proximity && scrollScript.cameraBounds.Contains((Vector2)transform.position)) {
+		if (Vector2.Distance(transform.position,Player.instance.transform.position) <= proximity && scrollScript.cameraBounds.Contains(transform.position)) {
 			anim.SetBool("Mad",true);
 			aggro = true;
 		}

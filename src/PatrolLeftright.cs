@@ -20,7 +20,7 @@ public class PatrolLeftright : MonoBehaviour {
 		body.velocity = new Vector2(xSpeed * dir,body.velocity.y);
 
 		if (!fallOffLedges) {
-			Vector2 origin = (Vector2)transform.position;
+			Vector2 origin = transform.position;
 			// The ray starts rayOriginX ahead in the direction of travel. With no ground below
 			// within raycastLength, it turns around before the ledge.
 			origin.x += rayOriginX * dir;

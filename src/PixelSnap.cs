@@ -47,10 +47,10 @@ public class PixelSnap : MonoBehaviour
         float pixelSize = 1 / (float)pixelsPerMeter;
         Vector3 pos = transform.position;
         if (x) {
-            pos.x = (int)Mathf.Round(pos.x / pixelSize) * pixelSize; ;
+            pos.x = Mathf.Round(pos.x / pixelSize) * pixelSize;
         }
         if (y) {
-            pos.y = (int)Mathf.Round(pos.y / pixelSize) * pixelSize; ;
+            pos.y = Mathf.Round(pos.y / pixelSize) * pixelSize;
         }
         transform.position = pos;
     }

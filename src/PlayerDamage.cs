@@ -61,7 +61,7 @@ public class PlayerDamage : MonoBehaviour {
 				// in one step leave only the last amount.
 				damageTaken = damageScript != null ? damageScript.damageAmount : 6;
 			}
-			Vector2 direction = (Vector2)(coll.transform.position - transform.position);
+			Vector2 direction = coll.transform.position - transform.position;
 			direction.Normalize();
 			body.velocity = new Vector2(knockbackStrength.x * -direction.x, knockbackStrength.y);
 			coll.gameObject.SendMessage("HitPlayer", SendMessageOptions.DontRequireReceiver);
@@ -150,16 +150,15 @@ public class PlayerDamage : MonoBehaviour {
 	}
 
 	public void KillPlayer(bool explosion = true) {
-		PlayerMovement movement = transform.parent.GetComponent<PlayerMovement>();
 		Mount ridingScript = null;
 		// A mount is destroyed unless its Mount is set dontDestroyOnDeath. Objects without a Mount
 		// are always destroyed.
-		if (movement.ridingObject != null) {
-			ridingScript = movement.ridingObject.GetComponent<Mount>();
+		if (movementScript.ridingObject != null) {
+			ridingScript = movementScript.ridingObject.GetComponent<Mount>();
 			if (ridingScript == null) {
-				Destroy(movement.ridingObject);
+				Destroy(movementScript.ridingObject);
 			} else if (!ridingScript.dontDestroyOnDeath) {
-				Destroy(movement.ridingObject);
+				Destroy(movementScript.ridingObject);
 			}
 		}
 		Player.instance.GetComponentInChildren<Animator>().enabled = false;

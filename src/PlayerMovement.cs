@@ -289,7 +289,6 @@ public class PlayerMovement : MonoBehaviour {
 		PlayerDamage damage = GetComponentInChildren<PlayerDamage>();
 		// Invincibility lasts just past the dash, unless it is already longer.
 		damage.invincible = Mathf.Max(dashLength + 0.01f, damage.invincible);
-		AudioSource sounds = GetComponent<AudioSource>();
 		sounds.Stop();
 		sounds.pitch = Random.Range(0.8f, 1.2f);
 		sounds.clip = dashSound;
@@ -348,7 +347,7 @@ public class PlayerMovement : MonoBehaviour {
 		// Heights -0.6, 0.4, 1.4 and 2.4 are each scaled by 0.9 downward, giving four rays from
 		// above the pivot to below it.
 		for (float height = -0.6f; height < 2.4f; height++) {
-			RaycastHit2D check = Physics2D.Raycast(transform.position + -Vector3.up * (height * rayLength), Vector2.right * raycastDir * 0.6f, rayLength, (int)walls);
+			RaycastHit2D check = Physics2D.Raycast(transform.position + -Vector3.up * (height * rayLength), Vector2.right * raycastDir * 0.6f, rayLength, walls);
 			Debug.DrawLine(transform.position + -Vector3.up * (height * rayLength), transform.position + -Vector3.up * (height * rayLength) + Vector3.right * raycastDir * 0.55f, Color.green);
 			if (check.collider != null) {
 				hitWall = true;

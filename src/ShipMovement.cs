@@ -9,16 +9,10 @@ public class ShipMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector2 movementVector = new Vector2();
-
-        movementVector.x = ReadControls.control.x;
-        movementVector.y = ReadControls.control.y;
-
-        Vector2 speedVector = shipMovementSpeed;
         Vector2 movement = new Vector2();
 
-        movement.x = movementVector.x * speedVector.x;
-        movement.y = movementVector.y * speedVector.y;
+        movement.x = ReadControls.control.x * shipMovementSpeed.x;
+        movement.y = ReadControls.control.y * shipMovementSpeed.y;
 
         // Velocity is replaced every frame, so outside pushes only last through extraVelocity.
         // That fades at 25 units/s, e.g. 10 fades out in 0.4 s.

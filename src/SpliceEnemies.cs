@@ -85,9 +85,7 @@ public class SpliceEnemies : MonoBehaviour
 
         while (numberDefeated < numberToDefeat)
         {
-            int enemyToCreate = 0;
-
-            enemyToCreate = enemyList[numberDefeated];
+            int enemyToCreate = enemyList[numberDefeated];
 
             splicedEnemies[enemyToCreate].enemy1.SetActive(true);
             splicedEnemies[enemyToCreate].enemy2.SetActive(true);

@@ -25,7 +25,7 @@ public class TrackingGun : MonoBehaviour {
 			// turns upside down.
 			direction.x = Mathf.Abs(direction.x);
 		}
-		float desiredZAngle = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(direction.y,direction.x)*Mathf.Rad2Deg;
+		float desiredZAngle = transform.parent.localEulerAngles.z + Mathf.Atan2(direction.y,direction.x)*Mathf.Rad2Deg;
 		float currentZAngle = Mathf.MoveTowardsAngle(transform.eulerAngles.z,desiredZAngle,rotateSpeed*Time.deltaTime);
 		// It keeps the parent's Y flip so the gun mirrors with its owner.
 		transform.rotation = Quaternion.Euler(new Vector3(0,transform.parent.eulerAngles.y,currentZAngle));

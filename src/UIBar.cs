@@ -149,8 +149,7 @@ public class UIBar : MonoBehaviour
         if(reductionBar != null && currentValue < previousValue)
         {
             // Each drop starts its own timer, so several drops can overlap.
-            IEnumerator hideReductionBar = RemoveRedBar(currentValue);
-            StartCoroutine(hideReductionBar);
+            StartCoroutine(RemoveRedBar(currentValue));
         }
         else
         {

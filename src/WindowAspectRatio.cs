@@ -45,13 +45,13 @@ public class WindowAspectRatio : MonoBehaviour {
         {
             // A window that is too tall loses height and one that is too wide loses width. It is
             // never enlarged.
-            if (Screen.height > Mathf.FloorToInt((Screen.width / 16 * 9)))
+            if (Screen.height > Screen.width / 16 * 9)
             {
-                Screen.SetResolution(Screen.width, Mathf.FloorToInt((Screen.width / 16 * 9)), false);
+                Screen.SetResolution(Screen.width, Screen.width / 16 * 9, false);
             }
-            else if (Screen.width > Mathf.CeilToInt((Screen.height / 9 * 16)))
+            else if (Screen.width > Screen.height / 9 * 16)
             {
-                Screen.SetResolution(Mathf.CeilToInt((Screen.height / 9 * 16)), Screen.height, false);
+                Screen.SetResolution(Screen.height / 9 * 16, Screen.height, false);
             }
             lastRatioSet = Time.time;
         }

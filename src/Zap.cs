@@ -213,7 +213,7 @@ public class Zap : MonoBehaviour {
             direction = -Vector2.right;
         }
 
-        float desiredRot = transform.parent.transform.localEulerAngles.z + Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+        float desiredRot = transform.parent.localEulerAngles.z + Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         float currentRot = Mathf.MoveTowardsAngle(transform.eulerAngles.z, desiredRot, rotateSpeed * Time.deltaTime);
 
         transform.rotation = Quaternion.Euler(new Vector3(0,0, currentRot));
