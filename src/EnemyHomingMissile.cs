@@ -13,7 +13,7 @@ public class EnemyHomingMissile : MonoBehaviour {
 	public void Update () {
 		if (Vector3.Distance(transform.position, Player.instance.transform.position) <= radius) {
             // Atan2 returns radians, so the result is converted to degrees to match eulerAngles.z.
-            float angle = Mathf.Atan2(Player.instance.transform.position.y - transform.position.y, Player.instance.transform.position.x - transform.position.x) * 180 / Mathf.PI;
+            float angle = Mathf.Atan2(Player.instance.transform.position.y - transform.position.y, Player.instance.transform.position.x - transform.position.x) * Mathf.Rad2Deg;
             Vector3 eulerAngle = transform.eulerAngles;
             eulerAngle.z = Mathf.MoveTowardsAngle(eulerAngle.z, angle, rotateSpeed * Time.deltaTime);
             transform.eulerAngles = eulerAngle;

@@ -57,7 +57,7 @@ public class HomingMissile : MonoBehaviour
         else
         {
             // Atan2 gives radians, converted to degrees for the z angle.
-            float targetAngle = Mathf.Atan2(lockOn.bounds.center.y - transform.position.y, lockOn.bounds.center.x - transform.position.x) * 180.0f / Mathf.PI;
+            float targetAngle = Mathf.Atan2(lockOn.bounds.center.y - transform.position.y, lockOn.bounds.center.x - transform.position.x) * Mathf.Rad2Deg;
 
             Vector3 rot = transform.eulerAngles;
             rot.z = Mathf.MoveTowardsAngle(rot.z, targetAngle, rotateSpeed * Time.deltaTime);

@@ -111,7 +111,7 @@ public class MiniBossScreen : MonoBehaviour
                 
                 float halfScreenWidth = CameraController.instance.cameraBounds.width/2f;
                 
-                CameraController.instance.softLeftLimit = transform.position.x - CameraController.instance.cameraBounds.width/2f;
+                CameraController.instance.softLeftLimit = transform.position.x - halfScreenWidth;
                 CameraController.instance.rightLimit.position = transform.position + Vector3.right * halfScreenWidth;
             } else if (scrollStyle == ScrollStyle.scrollingArena)
             {
