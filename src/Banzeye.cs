@@ -321,8 +321,8 @@ public class Banzeye : MonoBehaviour {
         Vector3 originPos = arms[2].startLocal;
         Transform arm = arms[2].transform;
         int currentHealth = enemyScript.health;
-        // Holds arm 2 for the mask. Disabling the script stops TrackPlayer, whose coroutine pauses
-        // while the script is inactive.
+        // Holds arm 2 for the mask. Clearing active stops TrackPlayer following the player and
+        // starting smashes.
         arms[2].active = false;
 
         // Waits for any smash in progress to finish before taking over the arm.

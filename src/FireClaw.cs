@@ -42,8 +42,7 @@ public class FireClaw : MonoBehaviour
     {
         if (active)
         {
-            // Grows amplitude back at 0.25 units per second, e.g. 4 to 1 takes 12 seconds per
-            // axis.
+            // Grows amplitude back at 0.25 units per second, e.g. 1 back to 4 takes 12 seconds.
             movementScript.distance = Vector2.MoveTowards(movementScript.distance, distance, 0.25f * Time.deltaTime);
             bodyMovementScript.distance = Mathf.MoveTowards(bodyMovementScript.distance, bodyDistance, 0.25f * Time.deltaTime);
         }

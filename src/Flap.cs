@@ -302,7 +302,7 @@ public class Flap : MonoBehaviour
         sounds.clip = dropDownSound;
         sounds.Play();
         body.gravityScale = defaultGravityScale;
-        // Marked as already in the air so the next press flaps instead of jumping.
+        // Counted as one jump made, as a jump from the ground is.
         numberOfJumps = 1;
         flapPitch = 1.0f;
     }

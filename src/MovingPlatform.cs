@@ -13,8 +13,8 @@ public class MovingPlatform : MonoBehaviour {
 		origin = transform.position;
 	}
 	void FixedUpdate () {
-		// Y follows sine and x follows cosine, or sine, on the next line. With equal speeds this
-		// traces an ellipse around origin. Z is forced to 0.
+		// Y follows sine and x follows cosine, or sine, on the next line. With equal speeds and
+		// cosine on x this traces an ellipse around origin. Z is forced to 0.
 		transform.position = new Vector3(transform.position.x,origin.y + Mathf.Sin(Time.time*speed.y) * distance.y,0);
 		transform.position = new Vector3(origin.x + (alwaysUseSine ? Mathf.Sin(Time.time*speed.x) : Mathf.Cos(Time.time*speed.x)) * distance.x,transform.position.y,0);
 	}

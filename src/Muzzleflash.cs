@@ -19,7 +19,7 @@ public class Muzzleflash : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Null checks are needed because Awake calls Hide before Show can ever run.
+	/// Null checks are needed because a partner's Hide can run before its own Awake.
 	/// </summary>
 	public void Hide() {
 		if (render != null) {

@@ -6,7 +6,7 @@ public class SoundVolume : MonoBehaviour
     public AudioMixer masterMixer;
     public static SoundVolume instance;
 
-    //-8.3625f is the calculated "normal" sound volume when our music volume is 100%.
+    //-8.3625f is the calculated "normal" sound volume when our sound volume is 100%.
     //-6.825f is the calculated "normal" music volume when our music volume is 100%.
     public static float soundMax = -8.3625f;
     public static float musicMax = -6.825f;

@@ -25,8 +25,8 @@ public class ThermiteTermite : MonoBehaviour {
 		patrolScript.xSpeed = chasingPlayer ? chaseSpeed : normalSpeed;
 
 		if (chasingPlayer && !directionSet) {
-			// Sign returns 1 for a zero difference, so a player exactly level is chased to the
-			// right.
+			// Sign returns 1 for a zero difference, so a player at exactly the same x is chased
+			// to the right.
 			patrolScript.dir = (int)Mathf.Sign(Player.instance.transform.position.x - transform.position.x);
 			directionSet = true;
 		}

@@ -146,8 +146,8 @@ public class VotsitControl : MonoBehaviour
 
     private IEnumerator ScreenShakeBuild()
     {
-        // The shake starts at 0.1 and grows by 0.3 per second of frame time, though it is only
-        // sampled every 0.1 seconds.
+        // The shake starts at 0.1 and, every 0.1 seconds, grows by 0.3 times that frame's
+        // deltaTime.
         float screenShake = 0.1f;
         while (true)
         {
